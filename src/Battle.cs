@@ -49,7 +49,7 @@ namespace ArchRobo
         public override void Draw(GameTime gameTime)
         {
             GraphicsDevice.Clear(Color.Black);
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             Rectangle rect = new Rectangle(0, 0, 1280, 720);
             spriteBatch.Draw(titleTexture, rect, Color.White);
             // The backing panel is stretched 60 pixels taller than its texture to fit the three

@@ -5,7 +5,6 @@ using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
-using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
 
 
@@ -32,7 +31,7 @@ namespace ArchRobo
             // The screen is cleared first in case the background does not cover the whole back
             // buffer.
             base.GraphicsDevice.Clear(Color.Black);
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             Rectangle destRectangle = new Rectangle(0, 0, 1280, 720);
             spriteBatch.Draw(backgroundTexture, destRectangle, Color.White);

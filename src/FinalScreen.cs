@@ -48,7 +48,7 @@ namespace ArchRobo
             if (fading) { whiteBack.A = theAlpha; white.A = theAlpha; green.A = theAlpha; red.A = theAlpha; }
 
             GraphicsDevice.Clear(Color.Black);
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             spriteBatch.Draw(backgroundTexture, new Rectangle(0, 0, Game1.screenWidth, Game1.screenHeight), whiteBack);
             spriteBatch.DrawString(spFont, "CONGRATS! YOU'VE FINISHED \nTHE CAMPAIGN!", new Vector2(440, 50), white);

@@ -142,6 +142,8 @@ namespace ArchRobo
             private static Rectangle screenRectangle
                 = new Rectangle(0, 0,
                                 1280, 720);
+            internal static int screenWidth = 1280;
+            internal static int screenHeight = 720;
 
             internal static int trialMaxLevel = 6;
             internal static bool extraLives = false;

@@ -57,7 +57,7 @@ namespace ArchRobo
                 base.Update(gameTime);
                 if (gameMode == GameMode.survival)
                 {
-                    if (multiStates[target] == SurvivalMode.inGame && !immunes[target])
+                    if (multiStates[target] == MultiState.normal && !immunes[target])
                     {
                         // Atan would divide by zero when dx is 0, so straight up or down is set
                         // directly as ±pi/2.

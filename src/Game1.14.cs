@@ -217,7 +217,7 @@ namespace ArchRobo
                 // the whole square is inside. Shooting robos fire only when inScreen is true.
                 if (currentRectangle.Intersects(Game1.screenRectangle))
                 {
-                    spriteBatch.Draw(base.currentTexture, currentRectangle, null, Microsoft.Xna.Framework.Graphics.Color.YellowGreen);
+                    spriteBatch.Draw(base.currentTexture, currentRectangle, null, Microsoft.Xna.Framework.Color.YellowGreen);
                 }
                 if (Game1.screenRectangle.Contains(currentRectangle))
                 {
@@ -229,7 +229,7 @@ namespace ArchRobo
                 }
                 if (Game1.gameMode == Game1.GameMode.campaign)
                 {
-                    Microsoft.Xna.Framework.Graphics.Color aColor = Microsoft.Xna.Framework.Graphics.Color.White;
+                    Microsoft.Xna.Framework.Color aColor = Microsoft.Xna.Framework.Color.White;
                     // Minimap dot: the world is scaled into a 200 by 100 box whose corner is at
                     // (952, 548). The world size is levelWidth by levelHeight bricks of BRICKWIDTH
                     // each.
@@ -237,10 +237,10 @@ namespace ArchRobo
                         new Rectangle(
                             (int)
                                 (952f +
-                                 base.position.X*200f/(Game1.levelWidth*Game1.EnemyRobo.BRICKWIDTH)),
+                                 base.position.X*200f/(Game1.levelWidth*Game1.BRICKWIDTH)),
                             (int)
                                 (548f +
-                                 base.position.Y*100f/(Game1.levelHeight*Game1.EnemyRobo.BRICKWIDTH)), 5, 5),
+                                 base.position.Y*100f/(Game1.levelHeight*Game1.BRICKWIDTH)), 5, 5),
                         aColor);
                 }
             }
@@ -252,7 +252,7 @@ namespace ArchRobo
 
             protected Texture2D collisionTexture;
 
-            protected Microsoft.Xna.Framework.Graphics.Color[] collisionColor;
+            protected Microsoft.Xna.Framework.Color[] collisionColor;
 
             protected int width = 90;
 
@@ -286,8 +286,8 @@ namespace ArchRobo
                                 // The laser texture is scaled to the 90-pixel brick with integer
                                 // steps: row i*Height/width, column j*Width/width. For example, a
                                 // 180-wide texture reads every second column.
-                                Microsoft.Xna.Framework.Graphics.Color leftColor = this.collisionColor[i * this.collisionTexture.Height / this.width * this.collisionTexture.Width + j * this.collisionTexture.Width / this.width];
-                                Microsoft.Xna.Framework.Graphics.Color rightColor = Game1.heroColor[row * Game1.hero1A.Width + column];
+                                Microsoft.Xna.Framework.Color leftColor = this.collisionColor[i * this.collisionTexture.Height / this.width * this.collisionTexture.Width + j * this.collisionTexture.Width / this.width];
+                                Microsoft.Xna.Framework.Color rightColor = Game1.heroColor[row * Game1.hero1A.Width + column];
                                 // There is a hit only when both pixels are non-transparent, so two
                                 // clear edges that touch do not collide.
                                 if (leftColor.A != 0 && rightColor.A != 0)
@@ -318,8 +318,8 @@ namespace ArchRobo
                             int column = (int)((float)j + adjuster.X);
                             if (row >= 0 && row < Game1.hero1A.Height && column >= 0 && column < Game1.hero1A.Width)
                             {
-                                Microsoft.Xna.Framework.Graphics.Color leftColor = this.collisionColor[i * this.collisionTexture.Height / this.width * this.collisionTexture.Width + j * this.collisionTexture.Width / this.width];
-                                Microsoft.Xna.Framework.Graphics.Color rightColor = Game1.heroColor[row * Game1.hero1A.Width + column];
+                                Microsoft.Xna.Framework.Color leftColor = this.collisionColor[i * this.collisionTexture.Height / this.width * this.collisionTexture.Width + j * this.collisionTexture.Width / this.width];
+                                Microsoft.Xna.Framework.Color rightColor = Game1.heroColor[row * Game1.hero1A.Width + column];
                                 if (leftColor.A != 0 && rightColor.A != 0)
                                 {
                                     return true;
@@ -424,7 +424,7 @@ namespace ArchRobo
                         (float) Game1.EnemyRobo.width/2f - radius);
                     spriteBatch.Draw(Game1.redCircle,
                         new Rectangle((int) middle.X, (int) middle.Y, (int) (2f*radius), (int) (2f*radius)),
-                        Microsoft.Xna.Framework.Graphics.Color.White);
+                        Microsoft.Xna.Framework.Color.White);
                 }
             }
 
@@ -791,7 +791,7 @@ namespace ArchRobo
                         (float) Game1.EnemyRobo.width/2f - this.shieldRadius);
                     spriteBatch.Draw(Game1.blueCircle,
                         new Rectangle((int) middle.X, (int) middle.Y, (int) (2f*this.shieldRadius),
-                            (int) (2f*this.shieldRadius)), Microsoft.Xna.Framework.Graphics.Color.White);
+                            (int) (2f*this.shieldRadius)), Microsoft.Xna.Framework.Color.White);
                 }
             }
 

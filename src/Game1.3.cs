@@ -15,7 +15,7 @@ public partial class Game1 : Microsoft.Xna.Framework.DrawableGameComponent {
 
         // Vertex colours are turned on so lines and shapes drawn with VertexPositionColor take
         // their colour from each vertex instead of a texture or material.
-        basicEffect = new BasicEffect(GraphicsDevice, null);
+        basicEffect = new BasicEffect(GraphicsDevice);
         basicEffect.VertexColorEnabled = true;
         // Keeps a reference to the device so code outside the component's own methods can draw
         // with it.
@@ -36,8 +36,7 @@ public partial class Game1 : Microsoft.Xna.Framework.DrawableGameComponent {
 
         // The declaration must match VertexPositionColor, because primitives drawn through
         // basicEffect use that vertex format.
-        vertexDeclaration = new VertexDeclaration(GraphicsDevice,
-        VertexPositionColor.VertexElements);
+        vertexDeclaration = VertexPositionColor.VertexDeclaration;
         // The identity world matrix leaves vertex positions as given, so only the view and
         // projection above place them on screen.
         worldMatrix = Matrix.Identity;
@@ -237,7 +236,7 @@ public partial class Game1 : Microsoft.Xna.Framework.DrawableGameComponent {
         blue1 = content.Load<Texture2D>("Images/blue1");
         blue2 = content.Load<Texture2D>("Images/blue2");
         blue3 = content.Load<Texture2D>("Images/blue3");
-        blackTexture = content.Load<Texture2D>("Images/blackPixel");
+        blackTexture = content.Load<Texture2D>("Images/blackpixel");
         arrowTexture = content.Load<Texture2D>("Images/arrow");
         goldTexture = content.Load<Texture2D>("Images/goldpixel");
         whiteTexture = content.Load<Texture2D>("Images/whitepixel");

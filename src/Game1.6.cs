@@ -22,7 +22,7 @@ namespace ArchRobo
             GraphicsDevice.Clear(new Color(25, 25, 25));
 
             //Ready to draw the sprites for the backgroundTile
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             //Draw the background images first
             foreach (BackgroundTile backgroundTile in backgroundTiles)

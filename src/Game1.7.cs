@@ -75,7 +75,7 @@ namespace ArchRobo
         /// </summary>
         private void CheckBattleWeaponCollisions(int player)
         {
-            if (multiStates[player] != MultiState.playing || immunes[player])
+            if (multiStates[player] != MultiState.normal || immunes[player])
                 return;
             foreach (HeroWeapon weapon in heroWeapons)
             {
@@ -164,12 +164,12 @@ namespace ArchRobo
             for (int i = 0; i < counter - 1; i++)
             {
                 player1 = (int)activeControllers[i];
-                if (multiStates[player1] != MultiState.playing || immunes[player1])
+                if (multiStates[player1] != MultiState.normal || immunes[player1])
                     continue;
                 for (int j = i + 1; j <= counter - 1; j++)
                 {
                     player2 = (int)activeControllers[j];
-                    if (multiStates[player2] != MultiState.playing || immunes[player2])
+                    if (multiStates[player2] != MultiState.normal || immunes[player2])
                         continue;
                     bool CheckMutualCollision1 = CheckMutualCollision(player1, player2);
                     //killing possibilities
@@ -211,12 +211,12 @@ namespace ArchRobo
             for (int i = 0; i <= counter - 1; i++)
             {
                 player1 = (int)activeControllers[i];
-                if (multiStates[player1] != MultiState.playing || immunes[player1] || juggernautIndexes[player1] == 0)
+                if (multiStates[player1] != MultiState.normal || immunes[player1] || juggernautIndexes[player1] == 0)
                     continue;
                 for (int j = 0; j <= counter - 1; j++)
                 {
                     player2 = (int)activeControllers[j];
-                    if (multiStates[player2] != MultiState.playing || immunes[player2] || juggernautIndexes[player2] != 0)
+                    if (multiStates[player2] != MultiState.normal || immunes[player2] || juggernautIndexes[player2] != 0)
                         continue;
                     //killing possibilities
                     Vector2 one = heroPositions[player1] + new Vector2(hero1A.Width / 2f, hero1A.Height / 2f);
@@ -250,7 +250,7 @@ namespace ArchRobo
             {
                 player1 = (int)activeControllers[i];
                 // A bombIndexes value of 0 means no bomb is expanding.
-                if (multiStates[player1] != MultiState.playing || bombIndexes[player1] == 0)
+                if (multiStates[player1] != MultiState.normal || bombIndexes[player1] == 0)
                     continue;
                 for (int j = 0; j <= counter - 1; j++)
                 {
@@ -258,7 +258,7 @@ namespace ArchRobo
                     if (i == j)
                         continue;
                     player2 = (int)activeControllers[j];
-                    if (multiStates[player2] != MultiState.playing || immunes[player2])
+                    if (multiStates[player2] != MultiState.normal || immunes[player2])
                         continue;
                     //killing possibilities
                     bool CheckBattleBomb1 = CheckBattleBomb(player1, player2);
@@ -286,14 +286,14 @@ namespace ArchRobo
             for (int i = 0; i <= counter - 1; i++)
             {
                 player1 = (int)activeControllers[i];
-                if (multiStates[player1] != MultiState.playing || !spikedShieldOns[player1])
+                if (multiStates[player1] != MultiState.normal || !spikedShieldOns[player1])
                     continue;
                 for (int j = 0; j <= counter - 1; j++)
                 {
                     if (i == j)
                         continue;
                     player2 = (int)activeControllers[j];
-                    if (multiStates[player2] != MultiState.playing || immunes[player2])
+                    if (multiStates[player2] != MultiState.normal || immunes[player2])
                         continue;
                     //killing possibilities
                     bool CheckBattleSpikedShield1 = CheckBattleSpikedShield(player1, player2);
@@ -322,14 +322,14 @@ namespace ArchRobo
             for (int i = 0; i <= counter - 1; i++)
             {
                 player1 = (int)activeControllers[i];
-                if (multiStates[player1] != MultiState.playing || !laserPointers[player1])
+                if (multiStates[player1] != MultiState.normal || !laserPointers[player1])
                     continue;
                 for (int j = 0; j <= counter - 1; j++)
                 {
                     if (i == j)
                         continue;
                     player2 = (int)activeControllers[j];
-                    if (multiStates[player2] != MultiState.playing || immunes[player2])
+                    if (multiStates[player2] != MultiState.normal || immunes[player2])
                         continue;
                     //killing possibilities
                     bool CheckBattleLaserHits1 = CheckBattleLaserHits(player1, player2);

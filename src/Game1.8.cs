@@ -28,8 +28,8 @@ namespace ArchRobo
     private const char starFiring = 'K';
     private const char speedy = 'L';
     private const char exit = '5';
-    private const char verticalLaser = '|';
-    private const char horizontalLaser = '-';
+    private const char levelVerticalLaser = '|';
+    private const char levelHorizontalLaser = '-';
     private const char boss1 = 'B';
     private const char boss2 = 'Q';
     private const char boss3 = 'Y';
@@ -729,7 +729,7 @@ namespace ArchRobo
 			    }
 			else
 
-			if (theLevel[y, x] == verticalLaser)
+			if (theLevel[y, x] == levelVerticalLaser)
 			    {
                 laserBricks.AddLast(new VerticalLaserBrick(new Vector2(x * BRICKWIDTH,
 				y * BRICKWIDTH)));
@@ -737,7 +737,7 @@ namespace ArchRobo
 			    
 			else
 
-			if (theLevel[y, x] == horizontalLaser)
+			if (theLevel[y, x] == levelHorizontalLaser)
 			    {
                 laserBricks.AddLast(new HorizontalLaserBrick(new Vector2(x * BRICKWIDTH,
 				y * BRICKWIDTH)));

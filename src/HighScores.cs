@@ -43,7 +43,7 @@ namespace ArchRobo
         {
             GraphicsDevice.Clear(Color.Black);
 
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             // The whole 1280x720 screen; the text positions below assume this size.
             Rectangle screenrect = new Rectangle(0, 0, 1280, 720);

@@ -68,7 +68,7 @@ namespace ArchRobo
         public override void Draw(GameTime gameTime)
         {
             GraphicsDevice.Clear(Color.Black);
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             //draw the titleScreen
             Rectangle tempRect = new Rectangle(0, 0, 1280, 720);

@@ -47,7 +47,7 @@ namespace ArchRobo
         public override void Draw(GameTime gameTime)
         {
             GraphicsDevice.Clear(Color.Black);
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             Rectangle r = new Rectangle(0, 0, Game1.screenWidth, Game1.screenHeight);
             spriteBatch.Draw(titleTexture, r, Color.White);
             

@@ -68,7 +68,7 @@ namespace ArchRobo
             else if (selected == 4) colorMV = Color.HotPink;
 
             GraphicsDevice.Clear(Color.Black);
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             spriteBatch.Draw(backgroundTexture, new Rectangle(0, 0, 1280, 720), Color.White);
             spriteBatch.DrawString(spFont, "Sound Options", new Vector2(480, 50), Color.Silver);
             // X positions were laid out for a 1000-wide space and scaled to 1280, so 390 becomes

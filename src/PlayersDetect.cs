@@ -48,7 +48,7 @@ namespace ArchRobo
         {
             GraphicsDevice.Clear(new Color(0, 0, 0, 255));
 
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             Rectangle r1 = new Rectangle(0, 0, 512, 512);
             Rectangle r2 = new Rectangle(512, 0, 512, 512);

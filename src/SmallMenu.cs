@@ -48,7 +48,7 @@ namespace ArchRobo
         public override void Draw(GameTime gameTime)
         {
             
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             Color c1 = Color.White;
             Color c2 = Color.White;
@@ -226,7 +226,7 @@ namespace ArchRobo
                             case 2:
                                 // High scores are saved only when leaving a paused arcade or
                                 // survival game.
-                                if ((Game1.gameMode == Game1.GameMode.arcade || Game1.gameMode == Game1.GameMode.survival) && Game1.gameState == 1)
+                                if ((Game1.gameMode == Game1.GameMode.campaign || Game1.gameMode == Game1.GameMode.survival) && Game1.gameState == 1)
                                     Game1.SaveHighScores();
 
                                 // Game1 is removed from the components before gameState is reset

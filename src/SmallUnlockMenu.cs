@@ -62,7 +62,7 @@ namespace ArchRobo
 
         public override void Draw(GameTime gameTime)
         {
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             spriteBatch.Draw(background, new Rectangle(0, 0, 1280, 720), Color.White);
             spriteBatch.Draw(backing, new Rectangle(300, 255, backing.Width, backing.Height + 60), Color.White);

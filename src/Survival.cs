@@ -33,7 +33,7 @@ namespace ArchRobo
         {
             GraphicsDevice.Clear(Color.Black);
 
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             Rectangle screenRectangle = new Rectangle(0, 0, 1280, 720);
             spriteBatch.Draw(titleTexture, screenRectangle, Color.White);

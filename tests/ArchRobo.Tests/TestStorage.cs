@@ -1,0 +1,25 @@
+using System;
+using System.IO;
+using Microsoft.Xna.Framework.GamerServices;
+using ArchRobo;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace ArchRobo.Tests
+{
+    /// <summary>
+    /// Gives each test an empty home folder (the storage replacement keeps saves under it) and
+    /// chooses the storage device the way the game's screens do.
+    /// </summary>
+    static class TestStorage
+    {
+        internal static string Fresh()
+        {
+            string home = Path.Combine(Path.GetTempPath(), "archrobo-test-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(home);
+            Environment.SetEnvironmentVariable("HOME", home);
+            Guide.BeginShowStorageDeviceSelector(result => ScreenManager.StorageDevice = Guide.EndShowStorageDeviceSelector(result), null);
+            return Path.Combine(home, "SavedGames", "ArchRobo");
+        }
+    }
+}
