@@ -2,6 +2,8 @@ using System;
 using System.Linq;
 using System.Reflection;
 using Microsoft.Xna.Framework;
+using VirtualPad;
+using Xunit;
 
 namespace ArchRobo.Tests
 {
@@ -13,6 +15,8 @@ namespace ArchRobo.Tests
     {
         internal readonly ScreenManager Game;
         internal readonly string SaveFolder;
+        readonly object platform;
+        readonly MethodInfo pumpEvents;
 
         internal GameRun(Action beforeStart = null)
         {
@@ -21,13 +25,70 @@ namespace ArchRobo.Tests
             if (beforeStart != null)
                 beforeStart();
             Game = new ScreenManager();
+            platform = typeof(Game).GetField("Platform", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Game);
+            pumpEvents = platform.GetType().GetMethod("SdlRunLoop", BindingFlags.NonPublic | BindingFlags.Instance);
+            Frame();
+        }
+
+        /// <summary>
+        /// One turn of the platform's run loop: SDL's events (pads come and go), then a tick.
+        /// </summary>
+        void Frame()
+        {
+            pumpEvents.Invoke(platform, null);
             Game.RunOneFrame();
         }
 
         internal void Frames(int count)
         {
             for (int i = 0; i < count; i++)
-                Game.RunOneFrame();
+                Frame();
+        }
+
+        /// <summary>
+        /// A command for the pad stand-in (plug, press, stick ...).
+        /// </summary>
+        internal void Pad(string command)
+        {
+            Assert.True(Pads.Execute(command), command);
+        }
+
+        /// <summary>
+        /// Presses a button on pad 1 long enough for every screen to see it, then lets it go.
+        /// </summary>
+        internal void Tap(string button, int pad = 1)
+        {
+            Pad("press " + pad + " " + button);
+            Frames(3);
+            Pad("release " + pad + " " + button);
+            Frames(3);
+        }
+
+        /// <summary>
+        /// Pushes pad 1's left stick one way and back, one menu step.
+        /// </summary>
+        internal void Move(float x, float y)
+        {
+            Pad("stick 1 Left " + x + " " + y);
+            Frames(3);
+            Pad("stick 1 Left 0 0");
+            Frames(3);
+        }
+
+        /// <summary>
+        /// Plugs pad 1 and presses A on the title screen: the main menu opens.
+        /// </summary>
+        internal void ToMainMenu()
+        {
+            Pad("plug 1");
+            Frames(3);
+            Tap("A");
+            Assert.True(Showing<Menu>());
+        }
+
+        internal bool Exiting
+        {
+            get { return (int)platform.GetType().GetField("_isExiting", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(platform) > 0; }
         }
 
         /// <summary>
@@ -70,6 +131,9 @@ namespace ArchRobo.Tests
 
         public void Dispose()
         {
+            for (int pad = 1; pad <= 4; pad++)
+                Pads.Execute("unplug " + pad);
+            Frames(1);
             Game.Dispose();
         }
 

@@ -23,6 +23,10 @@ namespace ArchRobo.Tests
                 Assert.Equal(4, Options.effectsVolume);
                 Assert.Equal(MediaState.Playing, MediaPlayer.State);
                 Assert.False(run.Showing<Menu>());
+
+                run.ToMainMenu();
+                Assert.False(run.Showing<ControllerDetect>());
+                Assert.Equal(PlayerIndex.One, Game1.player);
             }
         }
     }
