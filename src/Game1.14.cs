@@ -471,7 +471,7 @@ namespace ArchRobo
                 }
                 base.score = 450;
                 base.originalPosition = position;
-                base.collisionColor = Game1.greenColor;
+                base.collisionColor = Game1.blueColor;
                 base.texture1 = Game1.blue1;
                 base.texture2 = Game1.blue2;
                 base.texture3 = Game1.blue3;

@@ -507,10 +507,10 @@ namespace ArchRobo
         }
         private void reset()
         {
-            // Respawn starts with the hero immune.
+            // Respawn starts with the hero immune, gliding back to the start.
             immune = true;
             heroExplosion.reset();
-            gameState = 0;
+            gameState = GameState.backToMain;
 
         }
        

@@ -33,7 +33,7 @@ namespace ArchRobo
 
         /// <summary>
         /// Sets the menu up before it is shown. Highlight returns to option 1, and startFlag and
-        /// pressFlag are set so held buttons are judged afresh.
+        /// pressFlag are set so buttons still held from play are ignored until released.
         /// </summary>
         internal void MakeReady()
         {
@@ -187,11 +187,11 @@ namespace ArchRobo
                         }
                     }
 
-                    // The A check runs once per listed pad in the same frame. pressFlag is only
-                    // cleared after the loop, so every pad holding A in this frame sees it still
-                    // set.
-                    if (gamePadState.Buttons.A == ButtonState.Pressed && pressFlag)
+                    // A acts only while pressFlag is clear, that is once every listed pad has let
+                    // A go since the menu opened, so an A still held from play does not choose.
+                    if (gamePadState.Buttons.A == ButtonState.Pressed && !pressFlag)
                     {
+                        pressFlag = true;
                         Enabled = false;
                         Visible = false;
 
@@ -264,7 +264,7 @@ namespace ArchRobo
                 }
 
                 // These start true and become false if any listed pad is holding the control. Each
-                // matching flag is then cleared after input has been handled for the frame.
+                // latch is cleared only once no listed pad holds its control.
                 bool newPress = true;
                 bool startPress = true;
                 bool dpadPress = true;
@@ -289,13 +289,13 @@ namespace ArchRobo
 
                 }
 
-                if (!newPress)
+                if (newPress)
                     pressFlag = false;
 
-                if (!startPress)
+                if (startPress)
                     startFlag = false;
 
-                if (!dpadPress)
+                if (dpadPress)
                     dpadFlag = false;
 
 
