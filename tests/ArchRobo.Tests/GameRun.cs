@@ -1,4 +1,8 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using Microsoft.Xna.Framework;
@@ -18,12 +22,27 @@ namespace ArchRobo.Tests
         readonly object platform;
         readonly MethodInfo pumpEvents;
 
-        internal GameRun(Action beforeStart = null)
+        /// <summary>
+        /// Starts the game as a new process would find it: a trial, default options, no progress;
+        /// beforeStart may lay files in the save folder first.
+        /// </summary>
+        internal GameRun(Action<string> beforeStart = null)
         {
             SaveFolder = TestStorage.Fresh();
+            Directory.CreateDirectory(SaveFolder);
             ScreenManager.StorageDevice = null;
+            Microsoft.Xna.Framework.GamerServices.Guide.SimulateTrialMode = true;
+            Game1.levelNumber = 1;
+            Game1.maxLevel = 1;
+            Game1.gameState = 1;
+            Game1.gameMessage = false;
+            Options.music = true;
+            Options.soundEffects = true;
+            Options.musicVolume = 10;
+            Options.effectsVolume = 10;
+            ControllerDetect.highScores.Clear();
             if (beforeStart != null)
-                beforeStart();
+                beforeStart(SaveFolder);
             Game = new ScreenManager();
             platform = typeof(Game).GetField("Platform", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Game);
             pumpEvents = platform.GetType().GetMethod("SdlRunLoop", BindingFlags.NonPublic | BindingFlags.Instance);
@@ -84,6 +103,101 @@ namespace ArchRobo.Tests
             Frames(3);
             Tap("A");
             Assert.True(Showing<Menu>());
+        }
+
+        /// <summary>
+        /// Sets pad 1's stick to a direction given in screen space (y down), or centres it.
+        /// </summary>
+        internal void Stick(string side, Vector2 direction)
+        {
+            if (direction != Vector2.Zero)
+                direction.Normalize();
+            Pad(string.Format(CultureInfo.InvariantCulture, "stick 1 {0} {1:F3} {2:F3}", side, direction.X, -direction.Y));
+        }
+
+        internal Game1 Play
+        {
+            get { return Screen<Game1>(); }
+        }
+
+        internal static Vector2 Hero
+        {
+            get { return Peek<Vector2>("heroPosition"); }
+        }
+
+        /// <summary>
+        /// Where each robot of the running level stands (top-left corner).
+        /// </summary>
+        internal static List<Vector2> Robots()
+        {
+            List<Vector2> robots = new List<Vector2>();
+            foreach (IEnumerable list in Peek<ArrayList>("allRobos"))
+                foreach (object robot in list)
+                    robots.Add((Vector2)robot.GetType().GetField("position", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(robot));
+            return robots;
+        }
+
+        /// <summary>
+        /// Plays one frame as a player would with pad 1: aims the right stick at the nearest
+        /// robot, or once none is left walks to the given place (the exit by default), and
+        /// dismisses a game message with A.
+        /// </summary>
+        internal void PlayFrame(Vector2? walkTo = null)
+        {
+            if (Game1.gameMessage && Showing<SmallMenu>())
+            {
+                Stick("Left", Vector2.Zero);
+                Stick("Right", Vector2.Zero);
+                Tap("A");
+                return;
+            }
+            int width = (int)typeof(Game1).GetNestedType("EnemyRobo", BindingFlags.NonPublic).GetField("width", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            Vector2 centre = Hero + new Vector2(32, 32);
+            List<Vector2> robots = Robots();
+            if (robots.Count > 0)
+            {
+                Vector2 nearest = robots.OrderBy(r => Vector2.Distance(r, Hero)).First() + new Vector2(width / 2, width / 2);
+                Stick("Right", nearest - centre);
+                Stick("Left", Vector2.Zero);
+            }
+            else
+            {
+                Vector2 target = walkTo ?? Peek<Vector2>("doorPosition");
+                Stick("Right", Vector2.Zero);
+                Stick("Left", Vector2.Distance(target, Hero) > 12 ? target - Hero : Vector2.Zero);
+            }
+            Frames(1);
+        }
+
+        /// <summary>
+        /// Plays until the condition holds; false if it never did within max frames.
+        /// </summary>
+        internal bool PlayUntil(Func<bool> done, int max = 3000, Vector2? walkTo = null)
+        {
+            for (int i = 0; i < max; i++)
+            {
+                if (done())
+                {
+                    Stick("Left", Vector2.Zero);
+                    Stick("Right", Vector2.Zero);
+                    return true;
+                }
+                PlayFrame(walkTo);
+            }
+            return false;
+        }
+
+        internal string SavePath(string name)
+        {
+            return Path.Combine(SaveFolder, name);
+        }
+
+        /// <summary>
+        /// Reads a field of a screen object.
+        /// </summary>
+        internal static T Field<T>(object screen, string name)
+        {
+            return (T)screen.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static).GetValue(screen);
         }
 
         internal bool Exiting

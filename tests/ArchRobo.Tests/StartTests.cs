@@ -10,10 +10,10 @@ namespace ArchRobo.Tests
         [Fact]
         public void GameStartsToTitleScreenWithStorageOptionsAndMenuMusic()
         {
-            using (GameRun run = new GameRun(() =>
+            using (GameRun run = new GameRun(folder =>
             {
-                Directory.CreateDirectory(Path.Combine(System.Environment.GetEnvironmentVariable("HOME"), "SavedGames", "ArchRobo"));
-                File.WriteAllLines(Path.Combine(System.Environment.GetEnvironmentVariable("HOME"), "SavedGames", "ArchRobo", "options.txt"), new[] { "1", "1", "4", "6" });
+                File.WriteAllLines(Path.Combine(folder, "options.txt"), new[] { "1", "1", "4", "6" });
+                File.WriteAllLines(Path.Combine(folder, "autosave.txt"), new[] { "MaxLevel", "4", "Evolution", "1" });
             }))
             {
                 run.Frames(3);
@@ -27,6 +27,8 @@ namespace ArchRobo.Tests
                 run.ToMainMenu();
                 Assert.False(run.Showing<ControllerDetect>());
                 Assert.Equal(PlayerIndex.One, Game1.player);
+                Assert.Equal(4, Game1.maxLevel);
+                Assert.Equal(1, Game1.evolution);
             }
         }
     }
