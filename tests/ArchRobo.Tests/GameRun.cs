@@ -158,7 +158,24 @@ namespace ArchRobo.Tests
             {
                 Vector2 nearest = robots.OrderBy(r => Vector2.Distance(r, Hero)).First() + new Vector2(width / 2, width / 2);
                 Stick("Right", nearest - centre);
-                Stick("Left", Vector2.Zero);
+                // A robot that comes close is circled, on the side towards the middle of the room.
+                Vector2 away = centre - nearest;
+                Vector2 side = new Vector2(-away.Y, away.X);
+                Vector2 middle = new Vector2(Peek<int>("levelWidth"), Peek<int>("levelHeight")) * 45 - centre;
+                if (Vector2.Dot(side, middle) < 0)
+                    side = -side;
+                Vector2 move = away.Length() < 250 + width ? side + away * 0.5f : Vector2.Zero;
+                // An enemy shot heading for the hero is sidestepped.
+                foreach (object shot in Peek<IEnumerable>("enemyWeapons"))
+                {
+                    float angle = Field<float>(shot, "angle");
+                    Vector2 heading = new Vector2((float)Math.Cos(angle), (float)Math.Sin(angle));
+                    Vector2 toHero = centre - (Field<Vector2>(shot, "position") + new Vector2(15, 15));
+                    float across = heading.X * toHero.Y - heading.Y * toHero.X;
+                    if (Vector2.Dot(toHero, heading) > 0 && toHero.Length() < 300 && Math.Abs(across) < 70)
+                        move = new Vector2(-heading.Y, heading.X) * (across < 0 ? -1 : 1);
+                }
+                Stick("Left", move);
             }
             else
             {
@@ -185,6 +202,29 @@ namespace ArchRobo.Tests
                 PlayFrame(walkTo);
             }
             return false;
+        }
+
+        /// <summary>
+        /// Lays an autosave as Game1.Save writes it: the level reached, evolution and power-ups.
+        /// </summary>
+        internal static void Progress(string folder, int maxLevel, int evolution = 0, string powerUps = null, bool extraLives = false)
+        {
+            List<string> lines = new List<string> { "MaxLevel", maxLevel.ToString(), "Evolution", evolution.ToString(), "ExtraLives", extraLives ? "1" : "0" };
+            if (powerUps != null)
+                lines.AddRange(new[] { "PowerUps", powerUps });
+            File.WriteAllLines(Path.Combine(folder, "autosave.txt"), lines);
+        }
+
+        /// <summary>
+        /// From the title screen, Continue on the main menu (the cursor starts there when there is
+        /// progress): the saved level starts.
+        /// </summary>
+        internal Game1 Continue()
+        {
+            ToMainMenu();
+            Tap("A");
+            Assert.NotNull(Play);
+            return Play;
         }
 
         internal string SavePath(string name)
