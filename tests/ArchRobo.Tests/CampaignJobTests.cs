@@ -147,5 +147,156 @@ namespace ArchRobo.Tests
                 Assert.True(run.PlayUntil(() => Game1.levelNumber == 6, 600));
             }
         }
+
+        [Fact]
+        public void HeroHitRespawnsAtTheStartAndLastLifeEndsInGameOver()
+        {
+            using (GameRun run = new GameRun(folder => GameRun.Progress(folder, 2)))
+            {
+                Game1 play = run.Continue();
+                Vector2 start = GameRun.Hero;
+                Assert.Equal(4, GameRun.Peek<int>("lives"));
+
+                // Away from the start, then into a robot.
+                run.Stick("Left", new Vector2(0, 1));
+                run.Frames(30);
+                Assert.True(run.FramesUntil(() => { run.Chase(); return Game1.gameState == Game1.GameState.dying; }, 1200));
+                run.Stick("Left", Vector2.Zero);
+                Assert.True(Vector2.Distance(start, GameRun.Hero) > 100);
+                Assert.Equal(3, GameRun.Peek<int>("lives"));
+                Assert.True(run.FramesUntil(() => Game1.gameState == Game1.GameState.backToMain, 300));
+                Assert.True(GameRun.Peek<bool>("immune"));
+                Assert.True(run.FramesUntil(() => Game1.gameState == Game1.GameState.play, 300));
+                Assert.Equal(start, GameRun.Hero);
+
+                GameRun.Poke("lives", 0);
+                Assert.True(run.FramesUntil(() => { run.Chase(); return Game1.gameState == Game1.GameState.gameOver; }, 1800));
+                run.Stick("Left", Vector2.Zero);
+                run.Frames(2);
+                Assert.True(run.Showing<SmallMenu>());
+                Assert.False(play.Enabled);
+                Assert.True(File.Exists(run.SavePath("CampaignScores.txt")));
+
+                // RETRY starts the level again with full lives.
+                run.Tap("A");
+                Assert.True(play.Enabled);
+                Assert.Equal(Game1.GameState.play, Game1.gameState);
+                Assert.Equal(4, GameRun.Peek<int>("lives"));
+                Assert.Equal(start, GameRun.Hero);
+            }
+        }
+
+        [Fact]
+        public void PauseMenuContinuesShowsHelpPausesOnUnplugAndReturnsToMenu()
+        {
+            using (GameRun run = new GameRun(folder => GameRun.Progress(folder, 2)))
+            {
+                Game1 play = run.Continue();
+
+                // Start held over several frames pauses once and stays paused.
+                run.Pad("press 1 Start");
+                run.Frames(6);
+                run.Pad("release 1 Start");
+                run.Frames(2);
+                Assert.True(run.Showing<SmallMenu>());
+                Assert.Equal(Game1.GameState.paused, Game1.gameState);
+                Assert.False(play.Enabled);
+
+                run.Tap("A");
+                Assert.False(run.Showing<SmallMenu>());
+                Assert.True(play.Enabled);
+                Assert.Equal(Game1.GameState.play, Game1.gameState);
+
+                run.Tap("Start");
+                run.Move(0, -1);
+                run.Move(0, -1);
+                run.Tap("A");
+                Assert.True(run.Showing<Help>());
+                Assert.False(play.Visible);
+                run.Tap("B");
+                Assert.True(run.Showing<SmallMenu>());
+                Assert.True(play.Visible);
+                run.Tap("A");
+                Assert.True(play.Enabled);
+
+                run.Pad("unplug 1");
+                run.Frames(3);
+                Assert.True(run.Showing<SmallMenu>());
+                Assert.Equal(Game1.GameState.paused, Game1.gameState);
+                run.Pad("plug 1");
+                run.Frames(3);
+                run.Move(0, -1);
+                run.Tap("A");
+                Assert.True(run.Showing<Menu>());
+                Assert.Null(run.Play);
+            }
+        }
+
+        [Fact]
+        public void ContinueResumesAtSavedLevelButTrialStopsAtSix()
+        {
+            using (GameRun run = new GameRun(folder => GameRun.Progress(folder, 4)))
+            {
+                run.Continue();
+                Assert.Equal(4, Game1.levelNumber);
+            }
+            using (GameRun run = new GameRun(folder => GameRun.Progress(folder, 9)))
+            {
+                run.Continue();
+                Assert.Equal(Game1.trialMaxLevel, Game1.levelNumber);
+            }
+        }
+
+        [Fact]
+        public void TrialEndsAfterLevelSixAndBuyingLeavesItATrial()
+        {
+            using (GameRun run = new GameRun(folder => GameRun.Progress(folder, 6, extraLives: true)))
+            {
+                Game1 play = run.Continue();
+                Assert.True(run.PlayUntil(() => run.Showing<SmallUnlockMenu>(), 4000));
+                Assert.False(play.Enabled);
+                run.Frames(2);
+
+                // Buy: the first press signs a profile in, the second opens the marketplace stand-in.
+                run.Tap("A");
+                Assert.NotNull(Microsoft.Xna.Framework.GamerServices.Gamer.SignedInGamers[PlayerIndex.One]);
+                run.Tap("A");
+                Assert.True(Microsoft.Xna.Framework.GamerServices.Guide.IsTrialMode);
+                Assert.True(run.Showing<SmallUnlockMenu>());
+
+                run.Move(0, -1);
+                run.Tap("A");
+                Assert.True(run.Showing<Menu>());
+                Assert.Null(run.Play);
+            }
+        }
+
+        [Fact]
+        public void LeavingLevelTwentyEightRunsCreditsFadeToFinalScreen()
+        {
+            using (GameRun run = new GameRun(folder => GameRun.Progress(folder, 28, extraLives: true)))
+            {
+                Microsoft.Xna.Framework.GamerServices.Guide.SimulateTrialMode = false;
+                Game1 play = run.Continue();
+                Assert.Equal(28, Game1.levelNumber);
+                // One hit is enough here; the boss fight itself has its own test.
+                GameRun.Poke("bossLife", 1f);
+                char[,] level = GameRun.Peek<char[,]>("theLevel");
+                Vector2 boss = Vector2.Zero;
+                for (int y = 0; y < level.GetLength(0); y++)
+                    for (int x = 0; x < level.GetLength(1); x++)
+                        if (level[y, x] == 'Y')
+                            boss = new Vector2(x * 90, y * 90);
+
+                Assert.True(run.PlayUntil(() => GameRun.Peek<object>("super") != null, 3000));
+                Assert.True(run.PlayUntil(() => GameRun.Peek<object>("super") == null, 600, boss));
+                Assert.True(run.PlayUntil(() => Game1.gameState == Game1.GameState.fadingOut, 600));
+                Assert.Equal(29, Game1.maxLevel);
+                Assert.True(File.Exists(run.SavePath("CampaignScores.txt")));
+                Assert.True(run.FramesUntil(() => run.Showing<FinalScreen>(), 900));
+                Assert.DoesNotContain(play, run.Game.Components);
+                Microsoft.Xna.Framework.GamerServices.Guide.SimulateTrialMode = true;
+            }
+        }
     }
 }

@@ -187,6 +187,15 @@ namespace ArchRobo.Tests
         }
 
         /// <summary>
+        /// Walks pad 1's hero into the nearest robot, holding fire.
+        /// </summary>
+        internal void Chase()
+        {
+            Stick("Right", Vector2.Zero);
+            Stick("Left", Robots().OrderBy(r => Vector2.Distance(r, Hero)).First() - Hero);
+        }
+
+        /// <summary>
         /// Plays until the condition holds; false if it never did within max frames.
         /// </summary>
         internal bool PlayUntil(Func<bool> done, int max = 3000, Vector2? walkTo = null)
