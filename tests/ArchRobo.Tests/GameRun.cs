@@ -191,8 +191,35 @@ namespace ArchRobo.Tests
         /// </summary>
         internal void Chase()
         {
+            Chase(Hero);
+        }
+
+        internal void Chase(Vector2 hero)
+        {
             Stick("Right", Vector2.Zero);
-            Stick("Left", Robots().OrderBy(r => Vector2.Distance(r, Hero)).First() - Hero);
+            Stick("Left", Robots().OrderBy(r => Vector2.Distance(r, hero)).First() - hero);
+        }
+
+        /// <summary>
+        /// Moves a menu's cursor down with pad 1 until it rests on the item wanted.
+        /// </summary>
+        internal void Select(DrawableGameComponent screen, int item)
+        {
+            for (int i = 0; i < 12 && Field<int>(screen, "selected") != item; i++)
+                Move(0, -1);
+            Assert.Equal(item, Field<int>(screen, "selected"));
+        }
+
+        /// <summary>
+        /// From the title screen to the second menu (main menu, Options).
+        /// </summary>
+        internal Menu2 ToMenu2()
+        {
+            ToMainMenu();
+            Select(Screen<Menu>(), 5);
+            Tap("A");
+            Assert.True(Showing<Menu2>());
+            return Screen<Menu2>();
         }
 
         /// <summary>
@@ -263,7 +290,7 @@ namespace ArchRobo.Tests
             {
                 if (done())
                     return true;
-                Game.RunOneFrame();
+                Frame();
             }
             return done();
         }
