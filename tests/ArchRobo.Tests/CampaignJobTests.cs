@@ -193,7 +193,9 @@ namespace ArchRobo.Tests
             {
                 Game1 play = run.Continue();
 
-                // Start held over several frames pauses once and stays paused.
+                // Start held over several frames pauses once and stays paused, and an A held from
+                // play does not choose anything.
+                run.Pad("press 1 A");
                 run.Pad("press 1 Start");
                 run.Frames(6);
                 run.Pad("release 1 Start");
@@ -201,6 +203,9 @@ namespace ArchRobo.Tests
                 Assert.True(run.Showing<SmallMenu>());
                 Assert.Equal(Game1.GameState.paused, Game1.gameState);
                 Assert.False(play.Enabled);
+                run.Pad("release 1 A");
+                run.Frames(2);
+                Assert.True(run.Showing<SmallMenu>());
 
                 run.Tap("A");
                 Assert.False(run.Showing<SmallMenu>());
@@ -208,7 +213,12 @@ namespace ArchRobo.Tests
                 Assert.Equal(Game1.GameState.play, Game1.gameState);
 
                 run.Tap("Start");
-                run.Move(0, -1);
+                // A stick held down moves the cursor once.
+                run.Pad("stick 1 Left 0 -1");
+                run.Frames(6);
+                run.Pad("stick 1 Left 0 0");
+                run.Frames(2);
+                Assert.Equal(2, GameRun.Field<int>(run.Screen<SmallMenu>(), "selected"));
                 run.Move(0, -1);
                 run.Tap("A");
                 Assert.True(run.Showing<Help>());

@@ -76,5 +76,24 @@ namespace ArchRobo.Tests
             Assert.Equal(3, Options.effectsVolume);
             Assert.Equal(7, Options.musicVolume);
         }
+
+        [Fact]
+        public void ReadLevelSkipsTheDateAndStopsAtABadValue()
+        {
+            string folder = TestStorage.Fresh();
+            Directory.CreateDirectory(folder);
+            Game1.highScores = new int[Game1.totalLevels];
+            Game1.evolution = 0;
+            Game1.maxLevel = 1;
+            File.WriteAllLines(Path.Combine(folder, "3.txt"), new[] { "Date", "12/14/2026 13:00:00", "Evolution", "2", "MaxLevel", "seven", "HighScores", "100" });
+            Assert.False(ControllerDetect.ReadLevel("3.txt"));
+            Assert.Equal(2, Game1.evolution);
+            Assert.Equal(1, Game1.maxLevel);
+            Assert.Equal(0, Game1.highScores[0]);
+
+            Game1.powerUps.Add(Game1.PowerUps.mine);
+            Assert.False(ControllerDetect.ReadLevel("4.txt"));
+            Assert.Contains(Game1.PowerUps.mine, Game1.powerUps);
+        }
     }
 }
