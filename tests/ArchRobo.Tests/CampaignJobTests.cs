@@ -129,12 +129,7 @@ namespace ArchRobo.Tests
                 run.Continue();
                 Assert.Equal(5, Game1.levelNumber);
                 Assert.Equal(100f, GameRun.Peek<float>("maxBossLife"));
-                char[,] level = GameRun.Peek<char[,]>("theLevel");
-                Vector2 boss = Vector2.Zero;
-                for (int y = 0; y < level.GetLength(0); y++)
-                    for (int x = 0; x < level.GetLength(1); x++)
-                        if (level[y, x] == 'K')
-                            boss = new Vector2(x * 90, y * 90);
+                Vector2 boss = GameRun.Cell('K');
 
                 Assert.True(run.PlayUntil(() => GameRun.Peek<object>("super") != null, 6000));
                 Assert.True(GameRun.Peek<float>("bossLife") <= 0);
@@ -291,12 +286,7 @@ namespace ArchRobo.Tests
                 Assert.Equal(28, Game1.levelNumber);
                 // One hit is enough here; the boss fight itself has its own test.
                 GameRun.Poke("bossLife", 1f);
-                char[,] level = GameRun.Peek<char[,]>("theLevel");
-                Vector2 boss = Vector2.Zero;
-                for (int y = 0; y < level.GetLength(0); y++)
-                    for (int x = 0; x < level.GetLength(1); x++)
-                        if (level[y, x] == 'Y')
-                            boss = new Vector2(x * 90, y * 90);
+                Vector2 boss = GameRun.Cell('Y');
 
                 Assert.True(run.PlayUntil(() => GameRun.Peek<object>("super") != null, 3000));
                 Assert.True(run.PlayUntil(() => GameRun.Peek<object>("super") == null, 600, boss));

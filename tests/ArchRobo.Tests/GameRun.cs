@@ -126,6 +126,20 @@ namespace ArchRobo.Tests
         }
 
         /// <summary>
+        /// Where the running level's grid holds the given character (the last one).
+        /// </summary>
+        internal static Vector2 Cell(char wanted)
+        {
+            char[,] level = Peek<char[,]>("theLevel");
+            Vector2 cell = Vector2.Zero;
+            for (int y = 0; y < level.GetLength(0); y++)
+                for (int x = 0; x < level.GetLength(1); x++)
+                    if (level[y, x] == wanted)
+                        cell = new Vector2(x * 90, y * 90);
+            return cell;
+        }
+
+        /// <summary>
         /// Where each robot of the running level stands (top-left corner).
         /// </summary>
         internal static List<Vector2> Robots()
