@@ -32,7 +32,7 @@ namespace ArchRobo.Tests
                     if (bossList.ContainsKey(n))
                     {
                         Assert.Equal(1, robots);
-                        Assert.Equal(1, GameRun.Peek<System.Collections.ICollection>(bossList[n]).Count);
+                        Assert.Single(GameRun.Peek<System.Collections.IEnumerable>(bossList[n]));
                         Assert.Equal(128, (int)typeof(Game1).GetNestedType("EnemyRobo", System.Reflection.BindingFlags.NonPublic).GetField("width", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static).GetValue(null));
                     }
                     else
