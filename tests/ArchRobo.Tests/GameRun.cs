@@ -29,7 +29,6 @@ namespace ArchRobo.Tests
         internal GameRun(Action<string> beforeStart = null)
         {
             SaveFolder = TestStorage.Fresh();
-            Directory.CreateDirectory(SaveFolder);
             ScreenManager.StorageDevice = null;
             Microsoft.Xna.Framework.GamerServices.Guide.SimulateTrialMode = true;
             Game1.levelNumber = 1;

@@ -81,7 +81,6 @@ namespace ArchRobo.Tests
         public void ReadLevelSkipsTheDateAndStopsAtABadValue()
         {
             string folder = TestStorage.Fresh();
-            Directory.CreateDirectory(folder);
             Game1.highScores = new int[Game1.totalLevels];
             Game1.evolution = 0;
             Game1.maxLevel = 1;

@@ -19,7 +19,9 @@ namespace ArchRobo.Tests
             Directory.CreateDirectory(home);
             Environment.SetEnvironmentVariable("HOME", home);
             Guide.BeginShowStorageDeviceSelector(result => ScreenManager.StorageDevice = Guide.EndShowStorageDeviceSelector(result), null);
-            return Path.Combine(home, "SavedGames", "ArchRobo");
+            string folder = Path.Combine(home, "SavedGames", "ArchRobo");
+            Directory.CreateDirectory(folder);
+            return folder;
         }
     }
 }
