@@ -16,7 +16,6 @@ namespace ArchRobo.Tests
         internal static string Fresh()
         {
             string home = Path.Combine(Path.GetTempPath(), "archrobo-test-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(home);
             Environment.SetEnvironmentVariable("HOME", home);
             Guide.BeginShowStorageDeviceSelector(result => ScreenManager.StorageDevice = Guide.EndShowStorageDeviceSelector(result), null);
             string folder = Path.Combine(home, "SavedGames", "ArchRobo");
