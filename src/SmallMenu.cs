@@ -224,7 +224,7 @@ namespace ArchRobo
                                 }
                                 break;
                             case 2:
-                                // High scores are saved only when leaving a paused arcade or
+                                // High scores are saved only when leaving a paused campaign or
                                 // survival game.
                                 if ((Game1.gameMode == Game1.GameMode.campaign || Game1.gameMode == Game1.GameMode.survival) && Game1.gameState == 1)
                                     Game1.SaveHighScores();

@@ -139,6 +139,14 @@ namespace ArchRobo.Tests
         }
 
         /// <summary>
+        /// The size every robot is drawn and hit at (128 in a boss fight).
+        /// </summary>
+        internal static int RoboWidth
+        {
+            get { return (int)typeof(Game1).GetNestedType("EnemyRobo", BindingFlags.NonPublic).GetField("width", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null); }
+        }
+
+        /// <summary>
         /// Where each robot of the running level stands (top-left corner).
         /// </summary>
         internal static List<Vector2> Robots()
@@ -164,7 +172,7 @@ namespace ArchRobo.Tests
                 Tap("A");
                 return;
             }
-            int width = (int)typeof(Game1).GetNestedType("EnemyRobo", BindingFlags.NonPublic).GetField("width", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            int width = RoboWidth;
             Vector2 centre = Hero + new Vector2(32, 32);
             List<Vector2> robots = Robots();
             if (robots.Count > 0)

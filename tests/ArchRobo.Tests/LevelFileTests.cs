@@ -33,7 +33,7 @@ namespace ArchRobo.Tests
                     {
                         Assert.Equal(1, robots);
                         Assert.Single(GameRun.Peek<System.Collections.IEnumerable>(bossList[n]));
-                        Assert.Equal(128, (int)typeof(Game1).GetNestedType("EnemyRobo", System.Reflection.BindingFlags.NonPublic).GetField("width", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static).GetValue(null));
+                        Assert.Equal(128, GameRun.RoboWidth);
                     }
                     else
                     {
