@@ -542,16 +542,17 @@ namespace ArchRobo
 	      theLevel[levelHeight / 2 + 1, levelWidth / 2 + 1] = levelHero;
 	      theLevel[levelHeight / 2 - 1, levelWidth / 2 - 1] = levelHero;
 	      theLevel[levelHeight / 2 - 1, levelWidth / 2 + 1] = levelHero;
-            //There are a total of (levelHeight - 2) * (levelWidth - 2) - 9 empty possible blocks 
-            //for bricks to fill a random level
-              numLevels = (levelHeight - 2) * (levelWidth - 2) - 9;
+            //There are a total of (levelHeight - 2) * (levelWidth - 2) - 25 empty possible blocks 
+            //for bricks to fill a random level, the 5x5 block of heroes, bricks and their ring aside
+              numLevels = (levelHeight - 2) * (levelWidth - 2) - 25;
               }
       	//the total number of bricks to place in the level
       	int numBricks = (int) (.07f * numLevels);
 
       int numBricksSoFar = 0;  
-      // A single sweep can end short of numBricks, because cells in the hero ring are skipped but
-      // still counted in numLevels. The outer loop repeats the sweep until the count is met.
+      // A single sweep can end short of numBricks, because the draw below shrinks only as bricks
+      // are placed, and outside survival the hero ring still counts in numLevels. The outer loop
+      // repeats the sweep until the count is met.
       while (numBricksSoFar < numBricks)
         {
       for(int i = 1; i < levelHeight - 1; i++)

@@ -417,6 +417,9 @@ public partial class Game1 : DrawableGameComponent {
 
                 do
                 {
+                    // Every try counts toward the limit of 25, also one that a wall tile or a
+                    // nearby hero turns down, so a crowded level cannot keep this loop going.
+                    count++;
                     superOK = true;
                     randomY = rand.Next(levelHeight);
                     randomX = rand.Next(levelWidth);
@@ -463,11 +466,6 @@ public partial class Game1 : DrawableGameComponent {
                             break;
                         }
                     }
-                    // The continue statements above jump straight to the while test and skip this
-                    // increment. Only tries that pass the tile and hero checks count toward the
-                    // limit of 25, so wall tiles and spots near a hero are retried without using
-                    // up an attempt.
-                    count++;
                 } while (!superOK && count < 25);
 
                 // After 25 counted failures nothing is placed, and the next try waits for the
