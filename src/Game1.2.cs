@@ -21,14 +21,14 @@ namespace ArchRobo
             base.Initialize();
             if (Options.soundEffects)//if play sound is set true in options play sounds
                 SoundEffect.MasterVolume = 1.0f * Options.effectsVolume/10;
+            // Clamping keeps campaign song selection and level loading inside the known
+            // level range when levelNumber runs past the last level.
+            if (levelNumber > totalLevels) levelNumber = totalLevels;
             if (Options.music) //if play music is set true in options play music
             {
                 MediaPlayer.Volume = 1.0f * Options.musicVolume/10;
                 if (levelNumber > 0) //select current song for campaign mode
                 {
-                    // Clamping keeps campaign song selection and level loading inside the known
-                    // level range when levelNumber runs past the last level.
-                    if (levelNumber > totalLevels) levelNumber = totalLevels;
                     // These levels take music2 ahead of the range checks below, so level 5 gets
                     // music2 rather than music3.
                     if (levelNumber == 5 || levelNumber == 10 || levelNumber == 15 || levelNumber == 20 || levelNumber == 28)
