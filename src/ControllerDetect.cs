@@ -172,15 +172,15 @@ namespace ArchRobo
                             )
                         {
                             Game1.player = i;
-                            // Removing the component stops further updates, but the loop still
-                            // runs to Four this frame, so several pads held at once each run this
-                            // block and the last one wins.
+                            // Removing the component stops further updates; the break below ends
+                            // this frame's loop too, so of several pads held at once the first wins.
                             Game.Components.Remove(this);
                             ReadLevel("autosave.txt");
                             // Assumes the main menu sits at index 0 in the component list after
                             // this screen is removed.
                             Menu mainMenu = (Menu)Game.Components[0];
                             mainMenu.MakeReady();
+                            break;
                         }
                     }
                 }

@@ -206,7 +206,7 @@ namespace ArchRobo
                 }
                 else
                 {
-                    if (gamePadState.DPad.Up != ButtonState.Pressed && gamePadState.DPad.Down != ButtonState.Pressed && gamePadState.ThumbSticks.Left.Y < 0.5 && gamePadState.ThumbSticks.Left.Y > -0.5 && gamePadState.ThumbSticks.Left.X < 0.5 && gamePadState.ThumbSticks.Left.X > -0.5)
+                    if (gamePadState.DPad.Up != ButtonState.Pressed && gamePadState.DPad.Down != ButtonState.Pressed && gamePadState.DPad.Left != ButtonState.Pressed && gamePadState.DPad.Right != ButtonState.Pressed && gamePadState.ThumbSticks.Left.Y < 0.5 && gamePadState.ThumbSticks.Left.Y > -0.5 && gamePadState.ThumbSticks.Left.X < 0.5 && gamePadState.ThumbSticks.Left.X > -0.5)
                         dpadFlag = false;
                 }
                 #endregion
