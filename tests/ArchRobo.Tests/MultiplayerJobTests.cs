@@ -77,6 +77,14 @@ namespace ArchRobo.Tests
                 run.Frames(2);
                 Assert.Equal(PlayersDetect.gamer1Name + " WINS!", Game1.gameEndMessage);
                 Assert.True(run.Showing<SmallMenu>());
+
+                // Both pads choose MENU in the same frame: it is done once.
+                run.Select(run.Screen<SmallMenu>(), 2);
+                run.Pad("press 1 A");
+                run.Pad("press 2 A");
+                run.Frames(3);
+                Assert.True(run.Showing<Menu>());
+                Assert.Null(run.Play);
                 Guide.SimulateTrialMode = true;
             }
         }
