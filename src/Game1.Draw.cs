@@ -243,7 +243,7 @@ namespace ArchRobo
 
             if (gameMode != GameMode.campaign)
             {
-                // Player status columns start at x = 192 and step right by SHIELDDISTANCEMAX for
+                // Player status columns start at x = 192 and step right by 250 for
                 // each active controller.
                 float incr = 192;
                 foreach (PlayerIndex p in activeControllers)
@@ -459,7 +459,7 @@ namespace ArchRobo
                             new Vector2(incr, 86.4f), Color.White);
 
                     // Advance to the next player's column.
-                    incr += SHIELDDISTANCEMAX;
+                    incr += 250;
                 }
 
             }
@@ -590,12 +590,12 @@ namespace ArchRobo
             {
                 spriteBatch.Draw(greenTexture,
                           new Rectangle(960, 144,
-                          (int)(bossLife * 100 / maxBossLife), WEAPONWIDTH),
+                          (int)(bossLife * 100 / maxBossLife), 30),
                           Color.White);
 
                 spriteBatch.Draw(redTexture,
                             new Rectangle((int)(960 + (bossLife * 100) / maxBossLife), 144,
-                            (int)(100 * (1 - bossLife / maxBossLife)), WEAPONWIDTH),
+                            (int)(100 * (1 - bossLife / maxBossLife)), 30),
                             Color.White);
             }
 
@@ -620,7 +620,7 @@ namespace ArchRobo
                         spriteBatch.Draw(hero1A,
                             new Rectangle(128 + x * 40,
                                 72,
-                                WEAPONWIDTH, WEAPONWIDTH), Color.White);
+                                30, 30), Color.White);
                     }
                 }
 
@@ -685,7 +685,7 @@ namespace ArchRobo
                     spriteBatch.Draw(keyTexture,
                         new Rectangle(128 + x * 40,
                             170,
-                            WEAPONWIDTH, WEAPONWIDTH), Color.White);
+                            30, 30), Color.White);
                 }
 
                 if (evolution > 0)
@@ -954,7 +954,7 @@ namespace ArchRobo
                     || (flashIndex > 2 * flashTime / 8f && flashIndex < 3 * flashTime / 8f))
                 {
                     spriteBatch.DrawString(spFont, "Proceed to exit", heroCenter - 
-                    new Vector2(70, SHIELDDISTANCEMIN), Color.White);
+                    new Vector2(70, 50), Color.White);
                 }
             }
 

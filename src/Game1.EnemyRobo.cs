@@ -597,7 +597,7 @@ namespace ArchRobo
                 {
                     // The tint is chosen by comparing roboSpeed with the values the constructor
                     // assigns. New speed tiers fall through to Yellow unless they are added here.
-                    if (this.roboSpeed == MAPWIDTH)
+                    if (this.roboSpeed == 200)
                     {
                         spriteBatch.Draw(this.currentTexture, rectangle, Color.White);
                     }
@@ -638,9 +638,9 @@ namespace ArchRobo
                 {
                     if (levelNumber <= 5)
                     {
-                        score = MAPHEIGHT;
+                        score = 100;
                         moveTime = 1f;
-                        roboSpeed = MAPWIDTH;
+                        roboSpeed = 200;
                     }
                     else if (levelNumber <= 10)
                     {
@@ -652,22 +652,22 @@ namespace ArchRobo
                     {
                         moveTime = .3f;
                         roboSpeed = 500;
-                        score = MAPWIDTH;
+                        score = 200;
                     }
                     else
                     {
                         score = 250;
                         moveTime = .1f;
-                        roboSpeed = HEROSPEED;
+                        roboSpeed = 600;
                     }
                 }
                 else
                 {
                     if (enemiesKilled < 20)
                     {
-                        score = MAPHEIGHT;
+                        score = 100;
                         moveTime = 1f;
-                        roboSpeed = MAPWIDTH;
+                        roboSpeed = 200;
                     }
                     else if (enemiesKilled < 40)
                     {
@@ -677,7 +677,7 @@ namespace ArchRobo
                     }
                     else if (enemiesKilled < 80)
                     {
-                        score = MAPWIDTH;
+                        score = 200;
                         moveTime = .5f;
                         roboSpeed = 500;
                     }
@@ -685,11 +685,11 @@ namespace ArchRobo
                     {
                         score = 250;
                         moveTime = .3f;
-                        roboSpeed = HEROSPEED;
+                        roboSpeed = 600;
                     }
                     else
                     {
-                        score = EXPLOSIONWIDTH;
+                        score = 300;
                         moveTime = .1f;
                         roboSpeed = 700;
                     }

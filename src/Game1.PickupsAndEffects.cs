@@ -48,9 +48,9 @@ namespace ArchRobo
                 if (drawerRectangle.Intersects(screenRectangle))
                 {
                     // The orange tint marks the hardened variant: campaign levels 15 and up, or
-                    // non-positive level numbers once enemiesKilled reaches MAPHEIGHT. The shield
+                    // non-positive level numbers once enemiesKilled reaches 100. The shield
                     // test below uses 80 instead, so the tint and the shield can disagree.
-                    if (levelNumber >= 15 || (levelNumber < 0 && enemiesKilled >= MAPHEIGHT))
+                    if (levelNumber >= 15 || (levelNumber < 0 && enemiesKilled >= 100))
                     {
                         spriteBatch.Draw(currentTexture, drawerRectangle, new Color(255, 80, 0));
                     }
@@ -130,7 +130,7 @@ namespace ArchRobo
                     }
                     else
                     {
-                        score = MAPWIDTH;
+                        score = 200;
                         firingTime = 1.0f;
                     }
                 }
@@ -143,7 +143,7 @@ namespace ArchRobo
                     }
                     else
                     {
-                        score = MAPWIDTH;
+                        score = 200;
                         firingTime = 1.0f;
                     }
                 }
@@ -690,7 +690,7 @@ namespace ArchRobo
             {
                 this.position = position;
                 currentTexture = explosion1Texture;
-                width = Game1.MINERADIUS;
+                width = EXPLOSIONWIDTH;
             }
 
             //Resets all the explosions within time
@@ -777,9 +777,9 @@ namespace ArchRobo
             public MineExplosion(Vector2 position)
                 : base(position)
             {
-                // These are set after the base constructor, so they override its MINERADIUS width
+                // These are set after the base constructor, so they override its EXPLOSIONWIDTH width
                 // and the first texture.
-                width = 800;
+                width = MINEEXPLOSIONWIDTH;
                 currentTexture = landMineExplosion1;
                 switchFrameTime = 0.05f;
             }

@@ -167,7 +167,7 @@ namespace ArchRobo
 
             public SpeedyRobo(Vector2 position) : base(position)
             {
-                base.score = (int) HEROSPEED;
+                base.score = 600;
             }
 
             internal override void Update(GameTime gameTime)
@@ -189,7 +189,7 @@ namespace ArchRobo
                 }
                 else
                 {
-                    base.roboSpeed = (int) HEROSPEED;
+                    base.roboSpeed = HEROSPEED;
                 }
             }
 
@@ -359,7 +359,7 @@ namespace ArchRobo
 
             public BombingRobo(Vector2 position)
             {
-                base.score = MAPWIDTH;
+                base.score = 200;
                 base.position = position;
                 base.collisionColor = Game1.redColor;
                 base.texture1 = Game1.red1;
@@ -922,20 +922,20 @@ namespace ArchRobo
             public StarFiringRobo(Vector2 position) : base(position)
             {
                 // The harder 0.75 s rate and 400 score apply from level 15 up, and also at
-                // negative levels once enemiesKilled reaches MAPHEIGHT.
-                if (!(Game1.levelNumber < 15 && (Game1.levelNumber >= 0 || Game1.enemiesKilled < MAPHEIGHT)))
+                // negative levels once enemiesKilled reaches 100.
+                if (!(Game1.levelNumber < 15 && (Game1.levelNumber >= 0 || Game1.enemiesKilled < 100)))
                 {
                     base.score = 400;
                     this.firingTime = 0.75f;
                 }
                 else if (Game1.levelNumber == 5)
                 {
-                    base.score = EXPLOSIONWIDTH;
+                    base.score = 300;
                     this.firingTime = 0.75f;
                 }
                 else
                 {
-                    base.score = EXPLOSIONWIDTH;
+                    base.score = 300;
                     this.firingTime = 1f;
                 }
                 base.moveTime = 1f;

@@ -983,7 +983,7 @@ namespace ArchRobo
                         // The level counts as finished only when every spawned enemy is dead and
                         // the hero is near the door. Autosave needs a storage device, so the door
                         // stays shut until storageReady is set.
-                        if (Vector2.Distance(heroPosition, doorPosition) < SHIELDDISTANCEMIN && totalEnemies == enemiesKilled)
+                        if (Vector2.Distance(heroPosition, doorPosition) < 50 && totalEnemies == enemiesKilled)
 
                         {
                             if (!storageReady)

@@ -11,9 +11,6 @@ using Microsoft.Xna.Framework.GamerServices;
 using System.Collections.Generic;
 
 public partial class Game1 : DrawableGameComponent {
-    /// <summary>
-    /// This value is also the minimum distance between a new spawn point and any active hero.
-    /// </summary>
     const float MINERADIUS = 300f;
     const int MAPWIDTH = 200;
     const int MAPHEIGHT = 100;
@@ -436,9 +433,9 @@ public partial class Game1 : DrawableGameComponent {
                     spawnPosition = new Vector2(randomX * BRICKWIDTH, randomY * BRICKWIDTH);
                     foreach (PlayerIndex c in activeControllers)
                     {
-                        // This keeps a clear ring of MINERADIUS (300 px) around every active hero.
+                        // This keeps a clear ring of 300 px around every active hero.
                         // heroPositions is indexed by the controller's PlayerIndex value, 0 to 3.
-                        if (Vector2.Distance(heroPositions[((int)c)], spawnPosition) < MINERADIUS)
+                        if (Vector2.Distance(heroPositions[((int)c)], spawnPosition) < 300)
                         {
                             superOK = false;
                             break;
