@@ -373,7 +373,7 @@ namespace ArchRobo
         {
             // Quick reject: a target more than shield width + 90.51 from the shield position
             // cannot be reached.
-            if (Vector2.Distance(shieldPositions[player1], heroPositions[player2]) > spikedShield.Width + 90.51f)
+            if (Vector2.Distance(shieldPositions[player1], heroPositions[player2]) > spikedShield.Width + heroDiagonal)
                 return false;
             Rectangle hero = new Rectangle((int)heroPositions[player2].X, (int)heroPositions[player2].Y, hero1A.Width,
                 hero1A.Height);
@@ -430,7 +430,7 @@ namespace ArchRobo
             float radius = (float)(maxRadius * bombIndexes[player1] / bombTime);
             Vector2 center1 = heroPositions[player1] + new Vector2((float)hero1A.Width / 2, (float)hero1A.Height / 2);
             // Quick reject, measured from the target's top-left corner with a 90.51 margin.
-            if (Vector2.Distance(center1, heroPositions[player2]) > radius + 90.51f)
+            if (Vector2.Distance(center1, heroPositions[player2]) > radius + heroDiagonal)
                 return false;
             for (int i = 0; i < hero1A.Height; i++)
             {
@@ -535,7 +535,7 @@ namespace ArchRobo
                         (float)EnemyRobo.width / 2f);
                     // Measured from the hero's top-left corner. Heroes beyond the radius + 90.51
                     // margin skip the per-pixel scan.
-                    if (Vector2.Distance(heroPositions[player], position) > radius + 90.51f)
+                    if (Vector2.Distance(heroPositions[player], position) > radius + heroDiagonal)
                         continue;
                     // No alpha test here: every pixel of the hero's bounding box can be hit by the
                     // ring edge, unlike the player bomb check.

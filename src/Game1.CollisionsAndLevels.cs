@@ -281,7 +281,7 @@ namespace ArchRobo
 
 			  Vector2 bombPosition = b.position + new Vector2(EnemyRobo.width / 2, EnemyRobo.width / 2);
                 //there is no way the player can be hit
-			if (Vector2.Distance(heroPosition, bombPosition) > radius + 90.51f)
+			if (Vector2.Distance(heroPosition, bombPosition) > radius + heroDiagonal)
 			  {
 			  //there is also no reason to check the 4 sides of the hero
 			  continue;

@@ -25,7 +25,7 @@ namespace ArchRobo
             /// </summary>
             internal bool CheckLaserIntersection()
             {
-                if (Vector2.Distance(this.position, heroPosition) > 634.86f)
+                if (Vector2.Distance(this.position, heroPosition) > LASERLENGTH + missileDiagonal)
                 {
                     return false;
                 }
@@ -65,11 +65,11 @@ namespace ArchRobo
                         {
                             if (heroPositions[target].Y > this.position.Y)
                             {
-                                this.angle = 1.57079637f;
+                                this.angle = (float)Math.PI / 2;
                             }
                             else
                             {
-                                this.angle = -1.57079637f;
+                                this.angle = -(float)Math.PI / 2;
                             }
                         }
                         else
@@ -81,7 +81,7 @@ namespace ArchRobo
                             this.angle = (float)Math.Atan((double)((heroPositions[target].Y - this.position.Y) / (heroPositions[target].X - this.position.X)));
                             if (heroPositions[target].X < this.position.X)
                             {
-                                this.angle += 3.14159274f;
+                                this.angle += (float)Math.PI;
                                 // This return ends the method, which has nothing left to do at
                                 // this point.
                                 return;
@@ -95,11 +95,11 @@ namespace ArchRobo
                     {
                         if (heroPosition.Y > this.position.Y)
                         {
-                            this.angle = 1.57079637f;
+                            this.angle = (float)Math.PI / 2;
                         }
                         else
                         {
-                            this.angle = -1.57079637f;
+                            this.angle = -(float)Math.PI / 2;
                         }
                     }
                     else
@@ -107,7 +107,7 @@ namespace ArchRobo
                         this.angle = (float)Math.Atan((double)((heroPosition.Y - this.position.Y) / (heroPosition.X - this.position.X)));
                         if (heroPosition.X < this.position.X)
                         {
-                            this.angle += 3.14159274f;
+                            this.angle += (float)Math.PI;
                             return;
                         }
                     }
@@ -208,7 +208,7 @@ namespace ArchRobo
             {
                 // Early out: beyond the shield width plus a margin, no sample point can reach the
                 // box.
-                if (Vector2.Distance(shieldPosition, this.position) > Game1.spikedShield.Width + 90.51f)
+                if (Vector2.Distance(shieldPosition, this.position) > Game1.spikedShield.Width + roboDiagonal)
                 {
                     return false;
                 }
@@ -219,25 +219,25 @@ namespace ArchRobo
                 {
                     return true;
                 }
-                Vector2 vector2 = shieldPosition + (float)Game1.spikedShield.Width * new Vector2((float)Math.Cos((double)angle + 1.5707963267948966), (float)Math.Sin((double)angle + 1.5707963267948966));
+                Vector2 vector2 = shieldPosition + (float)Game1.spikedShield.Width * new Vector2((float)Math.Cos((double)angle + Math.PI / 2.0), (float)Math.Sin((double)angle + Math.PI / 2.0));
                 Point point2 = new Point((int)vector2.X, (int)vector2.Y);
                 if (rectangle.Contains(point2))
                 {
                     return true;
                 }
-                Vector2 vector3 = shieldPosition + (float)Game1.spikedShield.Width * new Vector2((float)Math.Cos((double)angle - 1.5707963267948966), (float)Math.Sin((double)angle - 1.5707963267948966));
+                Vector2 vector3 = shieldPosition + (float)Game1.spikedShield.Width * new Vector2((float)Math.Cos((double)angle - Math.PI / 2.0), (float)Math.Sin((double)angle - Math.PI / 2.0));
                 Point point3 = new Point((int)vector3.X, (int)vector3.Y);
                 if (rectangle.Contains(point3))
                 {
                     return true;
                 }
-                Vector2 vector4 = shieldPosition + (float)Game1.spikedShield.Width * new Vector2((float)Math.Cos((double)angle + 0.78539816339744828), (float)Math.Sin((double)angle + 0.78539816339744828));
+                Vector2 vector4 = shieldPosition + (float)Game1.spikedShield.Width * new Vector2((float)Math.Cos((double)angle + Math.PI / 4.0), (float)Math.Sin((double)angle + Math.PI / 4.0));
                 Point point4 = new Point((int)vector4.X, (int)vector4.Y);
                 if (rectangle.Contains(point4))
                 {
                     return true;
                 }
-                Vector2 vector5 = shieldPosition + (float)Game1.spikedShield.Width * new Vector2((float)Math.Cos((double)angle - 0.78539816339744828), (float)Math.Sin((double)angle - 0.78539816339744828));
+                Vector2 vector5 = shieldPosition + (float)Game1.spikedShield.Width * new Vector2((float)Math.Cos((double)angle - Math.PI / 4.0), (float)Math.Sin((double)angle - Math.PI / 4.0));
                 Point point5 = new Point((int)vector5.X, (int)vector5.Y);
                 if (rectangle.Contains(point5))
                 {
@@ -248,19 +248,19 @@ namespace ArchRobo
                 {
                     return true;
                 }
-                Vector2 vector6 = shieldPosition + (float)Game1.spikedShield.Width / 2f * new Vector2((float)Math.Cos((double)angle + 1.5707963267948966), (float)Math.Sin((double)angle + 1.5707963267948966));
+                Vector2 vector6 = shieldPosition + (float)Game1.spikedShield.Width / 2f * new Vector2((float)Math.Cos((double)angle + Math.PI / 2.0), (float)Math.Sin((double)angle + Math.PI / 2.0));
                 Point point7 = new Point((int)vector6.X, (int)vector6.Y);
                 if (rectangle.Contains(point7))
                 {
                     return true;
                 }
-                Vector2 vector7 = shieldPosition + (float)Game1.spikedShield.Width / 2f * new Vector2((float)Math.Cos((double)angle - 1.5707963267948966), (float)Math.Sin((double)angle - 1.5707963267948966));
+                Vector2 vector7 = shieldPosition + (float)Game1.spikedShield.Width / 2f * new Vector2((float)Math.Cos((double)angle - Math.PI / 2.0), (float)Math.Sin((double)angle - Math.PI / 2.0));
                 Point point8 = new Point((int)vector7.X, (int)vector7.Y);
                 return rectangle.Contains(point8);
             }
             internal bool CheckLaserIntersection()
             {
-                if (Vector2.Distance(this.position, heroPosition) > 640.51f)
+                if (Vector2.Distance(this.position, heroPosition) > LASERLENGTH + roboDiagonal)
                 {
                     return false;
                 }
@@ -279,7 +279,7 @@ namespace ArchRobo
             /// </summary>
             internal bool CheckLaserIntersection(int player)
             {
-                if (Vector2.Distance(this.position, heroPositions[player]) > 640.51f)
+                if (Vector2.Distance(this.position, heroPositions[player]) > LASERLENGTH + roboDiagonal)
                 {
                     return false;
                 }

@@ -44,11 +44,11 @@ namespace ArchRobo
                         {
                             if (Game1.heroPosition.Y > this.position.Y)
                             {
-                                this.angle = 1.57079637f;
+                                this.angle = (float)Math.PI / 2;
                             }
                             else
                             {
-                                this.angle = -1.57079637f;
+                                this.angle = -(float)Math.PI / 2;
                             }
                         }
                         else
@@ -67,7 +67,7 @@ namespace ArchRobo
                         // so the vertical headings are never turned.
                         if (Game1.heroPosition.X < this.position.X)
                         {
-                            this.angle += 3.14159274f;
+                            this.angle += (float)Math.PI;
                         }
                     }
                     else
@@ -117,11 +117,11 @@ namespace ArchRobo
                         {
                             if (Game1.heroPositions[playerInt].Y > this.position.Y)
                             {
-                                this.angle = 1.57079637f;
+                                this.angle = (float)Math.PI / 2;
                             }
                             else
                             {
-                                this.angle = -1.57079637f;
+                                this.angle = -(float)Math.PI / 2;
                             }
                         }
                         else
@@ -135,7 +135,7 @@ namespace ArchRobo
                         }
                         if (Game1.heroPositions[playerInt].X < this.position.X)
                         {
-                            this.angle += 3.14159274f;
+                            this.angle += (float)Math.PI;
                         }
                     }
                     else
@@ -520,11 +520,11 @@ namespace ArchRobo
                 {
                     if (Game1.heroPositions[this.target].Y > base.position.Y)
                     {
-                        angle = 1.57079637f;
+                        angle = (float)Math.PI / 2;
                     }
                     else
                     {
-                        angle = -1.57079637f;
+                        angle = -(float)Math.PI / 2;
                     }
                 }
                 else
@@ -537,7 +537,7 @@ namespace ArchRobo
                                      (Game1.heroPositions[this.target].X - base.position.X)));
                     if (Game1.heroPositions[this.target].X < base.position.X)
                     {
-                        angle += 3.14159274f;
+                        angle += (float)Math.PI;
                     }
                 }
                 // Shots start 15 units up and left of the robo centre, so a 30-unit shot sprite is
@@ -559,11 +559,11 @@ namespace ArchRobo
                 {
                     if (Game1.heroPosition.Y > base.position.Y)
                     {
-                        angle = 1.57079637f;
+                        angle = (float)Math.PI / 2;
                     }
                     else
                     {
-                        angle = -1.57079637f;
+                        angle = -(float)Math.PI / 2;
                     }
                 }
                 else
@@ -576,7 +576,7 @@ namespace ArchRobo
                                      (Game1.heroPosition.X - base.position.X)));
                     if (Game1.heroPosition.X < base.position.X)
                     {
-                        angle += 3.14159274f;
+                        angle += (float)Math.PI;
                     }
                 }
                 Vector2 start = base.position +
@@ -633,11 +633,11 @@ namespace ArchRobo
                         {
                             if (Game1.heroPosition.Y > base.position.Y)
                             {
-                                this.angle = 1.57079637f;
+                                this.angle = (float)Math.PI / 2;
                             }
                             else
                             {
-                                this.angle = -1.57079637f;
+                                this.angle = -(float)Math.PI / 2;
                             }
                         }
                         else
@@ -651,7 +651,7 @@ namespace ArchRobo
                         }
                         if (Game1.heroPosition.X < base.position.X)
                         {
-                            this.angle += 3.14159274f;
+                            this.angle += (float)Math.PI;
                         }
                     }
                     else
@@ -693,11 +693,11 @@ namespace ArchRobo
                         {
                             if (Game1.heroPositions[playerInt].Y > this.position.Y)
                             {
-                                this.angle = 1.57079637f;
+                                this.angle = (float)Math.PI / 2;
                             }
                             else
                             {
-                                this.angle = -1.57079637f;
+                                this.angle = -(float)Math.PI / 2;
                             }
                         }
                         else
@@ -711,7 +711,7 @@ namespace ArchRobo
                         }
                         if (Game1.heroPositions[playerInt].X < this.position.X)
                         {
-                            this.angle += 3.14159274f;
+                            this.angle += (float)Math.PI;
                         }
                     }
                     else
@@ -898,7 +898,7 @@ namespace ArchRobo
                                     new Vector2(15f, 15f);
                     // Six shots spaced pi/3 apart (60 degrees) from 0, the same pattern as
                     // StarFiringRobo.
-                    Game1.enemyWeapons.AddLast(new Game1.EnemyWeapon(start, 1.04719758f*(float) i));
+                    Game1.enemyWeapons.AddLast(new Game1.EnemyWeapon(start, (float)Math.PI / 3 * i));
                 }
             }
         }
@@ -995,7 +995,7 @@ namespace ArchRobo
                     Vector2 start = base.position +
                                     new Vector2((float) Game1.EnemyRobo.width/2f, (float) Game1.EnemyRobo.width/2f) -
                                     new Vector2(15f, 15f);
-                    Game1.enemyWeapons.AddLast(new Game1.EnemyWeapon(start, 1.04719758f*(float) i));
+                    Game1.enemyWeapons.AddLast(new Game1.EnemyWeapon(start, (float)Math.PI / 3 * i));
                 }
             }
         }

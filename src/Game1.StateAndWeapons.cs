@@ -590,7 +590,7 @@ namespace ArchRobo
                 {
                     // Missiles farther than 634.86 from the hero skip the segment tests. That
                     // distance acts as an upper bound on laser reach.
-                    if (Vector2.Distance(this.position, heroPositions[player]) > 634.86f)
+                    if (Vector2.Distance(this.position, heroPositions[player]) > LASERLENGTH + missileDiagonal)
                         return false;
 
                     Vector2 rightCorner = this.position;
