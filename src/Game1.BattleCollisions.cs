@@ -380,30 +380,30 @@ namespace ArchRobo
             // Eight sample points are tested against the target's box: the forward tip, ±90° and
             // ±45° at full shield width, the shield position itself, and ±90° at half width.
             // Contact between sample points is not detected.
-            Vector2 position6 = shieldPositions[player1] + (float)spikedShield.Width * new Vector2((float)Math
-                .Cos((double)targettingAngles[player1]), (float)Math.Sin((double)targettingAngles[player1]));
+            Vector2 position6 = shieldPositions[player1] + spikedShield.Width * new Vector2((float)Math
+                .Cos(targettingAngles[player1]), (float)Math.Sin(targettingAngles[player1]));
             // Coordinates are truncated to int before the containment test, so points on a box
             // edge can fall either way.
             Point point6 = new Point((int)position6.X, (int)position6.Y);
             if (hero.Contains(point6))
                 return true;
-            Vector2 position5 = shieldPositions[player1] + (float)spikedShield.Width * new Vector2((float)Math
-                .Cos((double)targettingAngles[player1] + Math.PI / 2.0), (float)Math.Sin((double)targettingAngles[player1] + Math.PI / 2.0));
+            Vector2 position5 = shieldPositions[player1] + spikedShield.Width * new Vector2((float)Math
+                .Cos(targettingAngles[player1] + Math.PI / 2.0), (float)Math.Sin(targettingAngles[player1] + Math.PI / 2.0));
             Point point5 = new Point((int)position5.X, (int)position5.Y);
             if (hero.Contains(point5))
                 return true;
-            Vector2 position4 = shieldPositions[player1] + (float)spikedShield.Width * new Vector2((float)Math
-                .Cos((double)targettingAngles[player1] - Math.PI / 2.0), (float)Math.Sin((double)targettingAngles[player1] - Math.PI / 2.0));
+            Vector2 position4 = shieldPositions[player1] + spikedShield.Width * new Vector2((float)Math
+                .Cos(targettingAngles[player1] - Math.PI / 2.0), (float)Math.Sin(targettingAngles[player1] - Math.PI / 2.0));
             Point point4 = new Point((int)position4.X, (int)position4.Y);
             if (hero.Contains(point4))
                 return true;
-            Vector2 position3 = shieldPositions[player1] + (float)spikedShield.Width * new Vector2((float)Math
-                .Cos((double)targettingAngles[player1] + Math.PI / 4.0), (float)Math.Sin((double)targettingAngles[player1] + Math.PI / 4.0));
+            Vector2 position3 = shieldPositions[player1] + spikedShield.Width * new Vector2((float)Math
+                .Cos(targettingAngles[player1] + Math.PI / 4.0), (float)Math.Sin(targettingAngles[player1] + Math.PI / 4.0));
             Point point3 = new Point((int)position3.X, (int)position3.Y);
             if (hero.Contains(point3))
                 return true;
-            Vector2 position2 = shieldPositions[player1] + (float)spikedShield.Width * new Vector2((float)Math
-                .Cos((double)targettingAngles[player1] - Math.PI / 4.0), (float)Math.Sin((double)targettingAngles[player1] - Math.PI / 4.0));
+            Vector2 position2 = shieldPositions[player1] + spikedShield.Width * new Vector2((float)Math
+                .Cos(targettingAngles[player1] - Math.PI / 4.0), (float)Math.Sin(targettingAngles[player1] - Math.PI / 4.0));
             Point point2 = new Point((int)position2.X, (int)position2.Y);
             if (hero.Contains(point2))
                 return true;
@@ -411,12 +411,12 @@ namespace ArchRobo
             if (hero.Contains(point1))
                 return true;
             Vector2 position7 = shieldPositions[player1] + spikedShield.Width / 2f * new Vector2((float)Math
-                .Cos((double)targettingAngles[player1] + Math.PI / 2.0), (float)Math.Sin((double)targettingAngles[player1] + Math.PI / 2.0));
+                .Cos(targettingAngles[player1] + Math.PI / 2.0), (float)Math.Sin(targettingAngles[player1] + Math.PI / 2.0));
             Point point7 = new Point((int)position7.X, (int)position7.Y);
             if (hero.Contains(point7))
                 return true;
             Vector2 position1 = shieldPositions[player1] + spikedShield.Width / 2f * new Vector2((float)Math
-                .Cos((double)targettingAngles[player1] - Math.PI / 2.0), (float)Math.Sin((double)targettingAngles[player1] - Math.PI / 2.0));
+                .Cos(targettingAngles[player1] - Math.PI / 2.0), (float)Math.Sin(targettingAngles[player1] - Math.PI / 2.0));
             Point point1a = new Point((int)position1.X, (int)position1.Y);
             if (hero.Contains(point1a))
                 return true;
@@ -531,8 +531,8 @@ namespace ArchRobo
                     float radius = bombingRobo.maxRadius * bombingRobo.bombIndex /
                         bombingRobo.bombTime;
                     // The blast centre is offset by EnemyRobo.width / 2 on both axes.
-                    Vector2 position = bombingRobo.position + new Vector2((float)EnemyRobo.width / 2f,
-                        (float)EnemyRobo.width / 2f);
+                    Vector2 position = bombingRobo.position + new Vector2(EnemyRobo.width / 2f,
+                        EnemyRobo.width / 2f);
                     // Measured from the hero's top-left corner. Heroes beyond the radius + 90.51
                     // margin skip the per-pixel scan.
                     if (Vector2.Distance(heroPositions[player], position) > radius + heroDiagonal)

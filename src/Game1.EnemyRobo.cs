@@ -34,10 +34,10 @@ namespace ArchRobo
                 Vector2 position = this.position;
                 Vector2 position2 = this.position;
                 Vector2 position3 = this.position;
-                position.X += (float)width;
-                position2.Y += (float)width;
-                position3.X += (float)width;
-                position3.Y += (float)width;
+                position.X += width;
+                position2.Y += width;
+                position3.X += width;
+                position3.Y += width;
                 // The laser is the segment from the hero to laserPosition. A hit means it crosses
                 // any of the four box edges. A laser lying wholly inside the box crosses no edge
                 // and so is not counted.
@@ -78,7 +78,7 @@ namespace ArchRobo
                             // right. For a target to the left, pi is added. Example: target at dx
                             // = -10, dy = -10 gives atan(1) = pi/4, plus pi = 5pi/4, pointing
                             // up-left.
-                            this.angle = (float)Math.Atan((double)((heroPositions[target].Y - this.position.Y) / (heroPositions[target].X - this.position.X)));
+                            this.angle = (float)Math.Atan((heroPositions[target].Y - this.position.Y) / (heroPositions[target].X - this.position.X));
                             if (heroPositions[target].X < this.position.X)
                             {
                                 this.angle += (float)Math.PI;
@@ -104,7 +104,7 @@ namespace ArchRobo
                     }
                     else
                     {
-                        this.angle = (float)Math.Atan((double)((heroPosition.Y - this.position.Y) / (heroPosition.X - this.position.X)));
+                        this.angle = (float)Math.Atan((heroPosition.Y - this.position.Y) / (heroPosition.X - this.position.X));
                         if (heroPosition.X < this.position.X)
                         {
                             this.angle += (float)Math.PI;
@@ -122,8 +122,8 @@ namespace ArchRobo
                 // The bomb is an expanding ring. Its radius grows linearly with the bomb index.
                 // Example: index at half of bombTime gives a radius of maxRadius / 2.
                 float num = Game1.maxRadius * Game1.bombIndexes[player] / Game1.bombTime;
-                Vector2 value = Game1.heroPositions[player] + new Vector2((float)Game1.hero1A.Width / 2f, (float)Game1.hero1A.Height / 2f);
-                Vector2 value2 = new Vector2(this.position.X + (float)width / 2f, this.position.Y + (float)width / 2f);
+                Vector2 value = Game1.heroPositions[player] + new Vector2(Game1.hero1A.Width / 2f, Game1.hero1A.Height / 2f);
+                Vector2 value2 = new Vector2(this.position.X + width / 2f, this.position.Y + width / 2f);
                 // A hit needs the centre distance inside a band of ±42.43 around the ring radius.
                 // Things well inside the ring are not hit again.
                 return Vector2.Distance(value, value2) > num - 42.43f && Vector2.Distance(value, value2) < num + 42.43f;
@@ -135,9 +135,9 @@ namespace ArchRobo
             /// </summary>
             internal bool CheckSpikedShieldHit(Vector2 shieldPosition, float angle)
             {
-                Vector2 value = new Vector2((float)Math.Cos((double)angle), (float)Math.Sin((double)angle));
+                Vector2 value = new Vector2((float)Math.Cos(angle), (float)Math.Sin(angle));
                 float num = Vector2.Distance(this.position, shieldPosition);
-                if (num <= (float)Game1.spikedShield.Width)
+                if (num <= Game1.spikedShield.Width)
                 {
                     Vector2 vector = this.position - shieldPosition;
                     vector.Normalize();
@@ -152,8 +152,8 @@ namespace ArchRobo
             internal bool CheckBombHit()
             {
                 float num = Game1.maxRadius * Game1.bombIndex / Game1.bombTime;
-                Vector2 value = heroPosition + new Vector2((float)hero1A.Width / 2f, (float)hero1A.Height / 2f);
-                Vector2 value2 = new Vector2(this.position.X + (float)width / 2f, this.position.Y + (float)width / 2f);
+                Vector2 value = heroPosition + new Vector2(hero1A.Width / 2f, hero1A.Height / 2f);
+                Vector2 value2 = new Vector2(this.position.X + width / 2f, this.position.Y + width / 2f);
                 return Vector2.Distance(value, value2) > num - 42.43f && Vector2.Distance(value, value2) < num + 42.43f;
             }
             /// <summary>
@@ -162,15 +162,15 @@ namespace ArchRobo
             internal bool CheckJuggernautHit()
             {
                 float num = 64f;
-                Vector2 value = heroPosition + new Vector2((float)hero1A.Width / 2f, (float)hero1A.Height / 2f);
-                Vector2 value2 = new Vector2(this.position.X + (float)width / 2f, this.position.Y + (float)width / 2f);
+                Vector2 value = heroPosition + new Vector2(hero1A.Width / 2f, hero1A.Height / 2f);
+                Vector2 value2 = new Vector2(this.position.X + width / 2f, this.position.Y + width / 2f);
                 return Vector2.Distance(value, value2) > num - 42.43f && Vector2.Distance(value, value2) < num + 42.43f;
             }
             internal bool CheckJuggernautHitSurvival(int player)
             {
                 float num = 64f;
-                Vector2 value = heroPositions[player] + new Vector2((float)hero1A.Width / 2f, (float)hero1A.Height / 2f);
-                Vector2 value2 = new Vector2(this.position.X + (float)width / 2f, this.position.Y + (float)width / 2f);
+                Vector2 value = heroPositions[player] + new Vector2(hero1A.Width / 2f, hero1A.Height / 2f);
+                Vector2 value2 = new Vector2(this.position.X + width / 2f, this.position.Y + width / 2f);
                 return Vector2.Distance(value, value2) > num - 42.43f && Vector2.Distance(value, value2) < num + 42.43f;
             }
         }
@@ -213,31 +213,31 @@ namespace ArchRobo
                     return false;
                 }
                 Rectangle rectangle = new Rectangle((int)this.position.X, (int)this.position.Y, width, width);
-                Vector2 vector = shieldPosition + (float)Game1.spikedShield.Width * new Vector2((float)Math.Cos((double)angle), (float)Math.Sin((double)angle));
+                Vector2 vector = shieldPosition + Game1.spikedShield.Width * new Vector2((float)Math.Cos(angle), (float)Math.Sin(angle));
                 Point point = new Point((int)vector.X, (int)vector.Y);
                 if (rectangle.Contains(point))
                 {
                     return true;
                 }
-                Vector2 vector2 = shieldPosition + (float)Game1.spikedShield.Width * new Vector2((float)Math.Cos((double)angle + Math.PI / 2.0), (float)Math.Sin((double)angle + Math.PI / 2.0));
+                Vector2 vector2 = shieldPosition + Game1.spikedShield.Width * new Vector2((float)Math.Cos(angle + Math.PI / 2.0), (float)Math.Sin(angle + Math.PI / 2.0));
                 Point point2 = new Point((int)vector2.X, (int)vector2.Y);
                 if (rectangle.Contains(point2))
                 {
                     return true;
                 }
-                Vector2 vector3 = shieldPosition + (float)Game1.spikedShield.Width * new Vector2((float)Math.Cos((double)angle - Math.PI / 2.0), (float)Math.Sin((double)angle - Math.PI / 2.0));
+                Vector2 vector3 = shieldPosition + Game1.spikedShield.Width * new Vector2((float)Math.Cos(angle - Math.PI / 2.0), (float)Math.Sin(angle - Math.PI / 2.0));
                 Point point3 = new Point((int)vector3.X, (int)vector3.Y);
                 if (rectangle.Contains(point3))
                 {
                     return true;
                 }
-                Vector2 vector4 = shieldPosition + (float)Game1.spikedShield.Width * new Vector2((float)Math.Cos((double)angle + Math.PI / 4.0), (float)Math.Sin((double)angle + Math.PI / 4.0));
+                Vector2 vector4 = shieldPosition + Game1.spikedShield.Width * new Vector2((float)Math.Cos(angle + Math.PI / 4.0), (float)Math.Sin(angle + Math.PI / 4.0));
                 Point point4 = new Point((int)vector4.X, (int)vector4.Y);
                 if (rectangle.Contains(point4))
                 {
                     return true;
                 }
-                Vector2 vector5 = shieldPosition + (float)Game1.spikedShield.Width * new Vector2((float)Math.Cos((double)angle - Math.PI / 4.0), (float)Math.Sin((double)angle - Math.PI / 4.0));
+                Vector2 vector5 = shieldPosition + Game1.spikedShield.Width * new Vector2((float)Math.Cos(angle - Math.PI / 4.0), (float)Math.Sin(angle - Math.PI / 4.0));
                 Point point5 = new Point((int)vector5.X, (int)vector5.Y);
                 if (rectangle.Contains(point5))
                 {
@@ -248,13 +248,13 @@ namespace ArchRobo
                 {
                     return true;
                 }
-                Vector2 vector6 = shieldPosition + (float)Game1.spikedShield.Width / 2f * new Vector2((float)Math.Cos((double)angle + Math.PI / 2.0), (float)Math.Sin((double)angle + Math.PI / 2.0));
+                Vector2 vector6 = shieldPosition + Game1.spikedShield.Width / 2f * new Vector2((float)Math.Cos(angle + Math.PI / 2.0), (float)Math.Sin(angle + Math.PI / 2.0));
                 Point point7 = new Point((int)vector6.X, (int)vector6.Y);
                 if (rectangle.Contains(point7))
                 {
                     return true;
                 }
-                Vector2 vector7 = shieldPosition + (float)Game1.spikedShield.Width / 2f * new Vector2((float)Math.Cos((double)angle - Math.PI / 2.0), (float)Math.Sin((double)angle - Math.PI / 2.0));
+                Vector2 vector7 = shieldPosition + Game1.spikedShield.Width / 2f * new Vector2((float)Math.Cos(angle - Math.PI / 2.0), (float)Math.Sin(angle - Math.PI / 2.0));
                 Point point8 = new Point((int)vector7.X, (int)vector7.Y);
                 return rectangle.Contains(point8);
             }
@@ -267,10 +267,10 @@ namespace ArchRobo
                 Vector2 position = this.position;
                 Vector2 position2 = this.position;
                 Vector2 position3 = this.position;
-                position.X += (float)width;
-                position2.Y += (float)width;
-                position3.X += (float)width;
-                position3.Y += (float)width;
+                position.X += width;
+                position2.Y += width;
+                position3.X += width;
+                position3.Y += width;
                 return Game1.SegmentIntersection(heroPosition, laserPosition, this.position, position) || Game1.SegmentIntersection(heroPosition, laserPosition, this.position, position2) || Game1.SegmentIntersection(heroPosition, laserPosition, position, position3) || Game1.SegmentIntersection(heroPosition, laserPosition, position2, position3);
             }
             /// <summary>
@@ -286,10 +286,10 @@ namespace ArchRobo
                 Vector2 position = this.position;
                 Vector2 position2 = this.position;
                 Vector2 position3 = this.position;
-                position.X += (float)width;
-                position2.Y += (float)width;
-                position3.X += (float)width;
-                position3.Y += (float)width;
+                position.X += width;
+                position2.Y += width;
+                position3.X += width;
+                position3.Y += width;
                 return Game1.SegmentIntersection(heroPositions[player], laserPositions[player], this.position, position) || Game1.SegmentIntersection(heroPositions[player], laserPositions[player], this.position, position2) || Game1.SegmentIntersection(heroPositions[player], laserPositions[player], position, position3) || Game1.SegmentIntersection(heroPositions[player], laserPositions[player], position2, position3);
             }
             /// <summary>
@@ -353,8 +353,8 @@ namespace ArchRobo
                             // i walks rows and j columns of the 64 box. Adding the offset to the
                             // hero gives the matching hero pixel. Pixels off the hero sprite are
                             // skipped.
-                            int num = (int)((float)i + vector.Y);
-                            int num2 = (int)((float)j + vector.X);
+                            int num = (int)(i + vector.Y);
+                            int num2 = (int)(j + vector.X);
                             if (num < 0 || num >= hero1A.Height || num2 < 0 || num2 >= hero1A.Width)
                             {
                                 continue;
@@ -382,8 +382,8 @@ namespace ArchRobo
                     {
                         for (int j = 0; j < width; j++)
                         {
-                            int num = (int)((float)i + vector.Y);
-                            int num2 = (int)((float)j + vector.X);
+                            int num = (int)(i + vector.Y);
+                            int num2 = (int)(j + vector.X);
                             if (num < 0 || num >= hero1A.Height || num2 < 0 || num2 >= hero1A.Width)
                             {
                                 continue;
@@ -405,7 +405,7 @@ namespace ArchRobo
             /// </summary>
             internal virtual void Update(GameTime gameTime)
             {
-                float num = (float)gameTime.ElapsedGameTime.Milliseconds / 1000f;
+                float num = gameTime.ElapsedGameTime.Milliseconds / 1000f;
                 if (this.switchCounter < switchTime)
                 {
                     this.currentTexture = this.texture1;
@@ -437,10 +437,10 @@ namespace ArchRobo
             /// </summary>
             protected bool CheckCollision(Rectangle tempHeroRectangle)
             {
-                int num = tempHeroRectangle.Y / (int)Game1.BRICKWIDTH;
-                int num2 = tempHeroRectangle.X / (int)Game1.BRICKWIDTH;
-                int num3 = tempHeroRectangle.Width / (int)Game1.BRICKWIDTH + 1;
-                int num4 = tempHeroRectangle.Height / (int)Game1.BRICKWIDTH + 1;
+                int num = tempHeroRectangle.Y / BRICKWIDTH;
+                int num2 = tempHeroRectangle.X / BRICKWIDTH;
+                int num3 = tempHeroRectangle.Width / BRICKWIDTH + 1;
+                int num4 = tempHeroRectangle.Height / BRICKWIDTH + 1;
                 for (int i = num; i <= num + num4; i++)
                 {
                     for (int j = num2; j <= num2 + num3; j++)
@@ -469,7 +469,7 @@ namespace ArchRobo
                                             continue;
                                         }
                                     }
-                                    Rectangle tempRectangle = new Rectangle(j * (int)Game1.BRICKWIDTH, i * (int)Game1.BRICKWIDTH, (int)Game1.BRICKWIDTH, (int)Game1.BRICKWIDTH);
+                                    Rectangle tempRectangle = new Rectangle(j * BRICKWIDTH, i * BRICKWIDTH, BRICKWIDTH, BRICKWIDTH);
                                     if (tempHeroRectangle.Intersects(tempRectangle))
                                     {
                                         return true;
@@ -518,15 +518,15 @@ namespace ArchRobo
             internal bool CheckBombHit()
             {
                 float num = Game1.maxRadius * Game1.bombIndex / Game1.bombTime;
-                Vector2 value = heroPosition + new Vector2((float)hero1A.Width / 2f, (float)hero1A.Height / 2f);
-                Vector2 value2 = this.position + new Vector2((float)width / 2f, (float)width / 2f);
+                Vector2 value = heroPosition + new Vector2(hero1A.Width / 2f, hero1A.Height / 2f);
+                Vector2 value2 = this.position + new Vector2(width / 2f, width / 2f);
                 return Vector2.Distance(value, value2) > num - 45.255f && Vector2.Distance(value, value2) < num + 45.255f;
             }
             internal bool CheckJuggernautHit()
             {
                 float num = 64f;
-                Vector2 value = heroPosition + new Vector2((float)hero1A.Width / 2f, (float)hero1A.Height / 2f);
-                Vector2 value2 = this.position + new Vector2((float)width / 2f, (float)width / 2f);
+                Vector2 value = heroPosition + new Vector2(hero1A.Width / 2f, hero1A.Height / 2f);
+                Vector2 value2 = this.position + new Vector2(width / 2f, width / 2f);
                 return Vector2.Distance(value, value2) > num - 45.255f && Vector2.Distance(value, value2) < num + 45.255f;
             }
             internal bool CheckMineHit()
@@ -541,7 +541,7 @@ namespace ArchRobo
                         if (current.mineDone)
                         {
                             Vector2 value = new Vector2(45f, 45f) + current.position;
-                            Vector2 value2 = new Vector2((float)width / 2f, (float)width / 2f) + this.position;
+                            Vector2 value2 = new Vector2(width / 2f, width / 2f) + this.position;
                             if (Vector2.Distance(value, value2) < MINERADIUS)
                             {
                                 return true;
@@ -554,15 +554,15 @@ namespace ArchRobo
             internal bool CheckBombHitSurvival(int player)
             {
                 float num = Game1.maxRadius * Game1.bombIndexes[player] / Game1.bombTime;
-                Vector2 value = heroPositions[player] + new Vector2((float)Game1.hero1A.Width / 2f, (float)Game1.hero1A.Height / 2f);
-                Vector2 value2 = this.position + new Vector2((float)width / 2f, (float)width / 2f);
+                Vector2 value = heroPositions[player] + new Vector2(Game1.hero1A.Width / 2f, Game1.hero1A.Height / 2f);
+                Vector2 value2 = this.position + new Vector2(width / 2f, width / 2f);
                 return Vector2.Distance(value, value2) > num - 45.255f && Vector2.Distance(value, value2) < num + 45.255f;
             }
             internal bool CheckJuggernautHitSurvival(int player)
             {
                 float num = 64f;
-                Vector2 value = heroPositions[player] + new Vector2((float)Game1.hero1A.Width / 2f, (float)Game1.hero1A.Height / 2f);
-                Vector2 value2 = this.position + new Vector2((float)width / 2f, (float)width / 2f);
+                Vector2 value = heroPositions[player] + new Vector2(Game1.hero1A.Width / 2f, Game1.hero1A.Height / 2f);
+                Vector2 value2 = this.position + new Vector2(width / 2f, width / 2f);
                 return Vector2.Distance(value, value2) > num - 45.255f && Vector2.Distance(value, value2) < num + 45.255f;
             }
         }

@@ -269,7 +269,7 @@ namespace ArchRobo
                     // Atan only covers -pi/2..pi/2, so a target to the left would get a mirrored
                     // angle; adding pi turns the shot back toward the hero. Equal X is handled
                     // above because the slope would divide by zero.
-                    rotation = (float)(Math.Atan((double)((heroPosition.Y - position.Y) / (heroPosition.X - position.X))));
+                    rotation = (float)(Math.Atan((heroPosition.Y - position.Y) / (heroPosition.X - position.X)));
 
                     if (heroPosition.X < position.X)
                         rotation += (float)Math.PI;
@@ -305,7 +305,7 @@ namespace ArchRobo
                 {
                     // Same quadrant correction as the campaign version, but aimed at the chosen
                     // survival target instead of the single hero.
-                    rotation = (float)(Math.Atan((double)((heroPositions[target].Y - position.Y) / (heroPositions[target].X - position.X))));
+                    rotation = (float)(Math.Atan((heroPositions[target].Y - position.Y) / (heroPositions[target].X - position.X)));
 
                     if (heroPositions[target].X < position.X)
                         rotation += (float)Math.PI;

@@ -23,7 +23,7 @@ namespace ArchRobo
             {
                 // Only the Milliseconds part of the frame time is read, so a frame of one second
                 // or more adds only its leftover milliseconds. At 60 fps this is about 0.016.
-                float elapsed = (float)gameTime.ElapsedGameTime.Milliseconds / 1000f;
+                float elapsed = gameTime.ElapsedGameTime.Milliseconds / 1000f;
                 this.moveCounter += elapsed;
                 // The heading changes only once moveCounter passes moveTime. Between those times
                 // the robo keeps its last angle.
@@ -59,7 +59,6 @@ namespace ArchRobo
                             this.angle =
                                 (float)
                                     Math.Atan(
-                                        (double)
                                             ((Game1.heroPosition.Y - this.position.Y) /
                                              (Game1.heroPosition.X - this.position.X)));
                         }
@@ -77,15 +76,15 @@ namespace ArchRobo
                 }
                 // Each step is cast to int, so a step shorter than a pixel is lost. At roboSpeed
                 // 400 and 0.016 s the step is 6.4 units and moves 6 pixels.
-                int newX = (int)(this.position.X + (double)this.roboSpeed * Math.Cos((double)this.angle) * elapsed);
-                int newY = (int)(this.position.Y + (double)this.roboSpeed * Math.Sin((double)this.angle) * elapsed);
+                int newX = (int)(this.position.X + this.roboSpeed * Math.Cos(this.angle) * elapsed);
+                int newY = (int)(this.position.Y + this.roboSpeed * Math.Sin(this.angle) * elapsed);
                 // The square at the candidate position is tested before the move. The robo only
                 // moves when that square is free.
                 Rectangle roboRectangle = new Rectangle(newX, newY, Game1.EnemyRobo.width, Game1.EnemyRobo.width);
                 if (!this.CheckCollision(roboRectangle))
                 {
-                    this.position.X = (float)newX;
-                    this.position.Y = (float)newY;
+                    this.position.X = newX;
+                    this.position.Y = newY;
                 }
                 else
                 {
@@ -98,7 +97,7 @@ namespace ArchRobo
 
             protected void MoveRoboSurvival(GameTime gameTime)
             {
-                float elapsed = (float)gameTime.ElapsedGameTime.Milliseconds / 1000f;
+                float elapsed = gameTime.ElapsedGameTime.Milliseconds / 1000f;
                 this.moveCounter += elapsed;
                 if (this.moveCounter > this.moveTime)
                 {
@@ -129,7 +128,6 @@ namespace ArchRobo
                             this.angle =
                                 (float)
                                     Math.Atan(
-                                        (double)
                                             ((Game1.heroPositions[playerInt].Y - this.position.Y) /
                                              (Game1.heroPositions[playerInt].X - this.position.X)));
                         }
@@ -143,13 +141,13 @@ namespace ArchRobo
                         this.angle = (float)(Game1.rand.NextDouble() * 2.0 * Math.PI);
                     }
                 }
-                int newX = (int)(this.position.X + (double)this.roboSpeed * Math.Cos((double)this.angle) * elapsed);
-                int newY = (int)(this.position.Y + (double)this.roboSpeed * Math.Sin((double)this.angle) * elapsed);
+                int newX = (int)(this.position.X + this.roboSpeed * Math.Cos(this.angle) * elapsed);
+                int newY = (int)(this.position.Y + this.roboSpeed * Math.Sin(this.angle) * elapsed);
                 Rectangle roboRectangle = new Rectangle(newX, newY, Game1.EnemyRobo.width, Game1.EnemyRobo.width);
                 if (!this.CheckCollision(roboRectangle))
                 {
-                    this.position.X = (float)newX;
-                    this.position.Y = (float)newY;
+                    this.position.X = newX;
+                    this.position.Y = newY;
                 }
                 else
                 {
@@ -175,7 +173,7 @@ namespace ArchRobo
                 // Base movement runs first with the speed set in the previous frame, so a speed
                 // change applies from the next frame on.
                 base.Update(gameTime);
-                float elapsed = (float) gameTime.ElapsedGameTime.Milliseconds/1000f;
+                float elapsed = gameTime.ElapsedGameTime.Milliseconds/1000f;
                 this.speedCounter += elapsed;
                 if (this.speedCounter > this.speedTime)
                 {
@@ -279,8 +277,8 @@ namespace ArchRobo
                     {
                         for (int j = 0; j < this.width; j++)
                         {
-                            int row = (int)((float)i + adjuster.Y);
-                            int column = (int)((float)j + adjuster.X);
+                            int row = (int)(i + adjuster.Y);
+                            int column = (int)(j + adjuster.X);
                             if (row >= 0 && row < Game1.hero1A.Height && column >= 0 && column < Game1.hero1A.Width)
                             {
                                 // The laser texture is scaled to the 90-pixel brick with integer
@@ -314,8 +312,8 @@ namespace ArchRobo
                     {
                         for (int j = 0; j < this.width; j++)
                         {
-                            int row = (int)((float)i + adjuster.Y);
-                            int column = (int)((float)j + adjuster.X);
+                            int row = (int)(i + adjuster.Y);
+                            int column = (int)(j + adjuster.X);
                             if (row >= 0 && row < Game1.hero1A.Height && column >= 0 && column < Game1.hero1A.Width)
                             {
                                 Microsoft.Xna.Framework.Color leftColor = this.collisionColor[i * this.collisionTexture.Height / this.width * this.collisionTexture.Width + j * this.collisionTexture.Width / this.width];
@@ -369,11 +367,11 @@ namespace ArchRobo
                 base.currentTexture = Game1.red1;
                 // A random start phase keeps robos placed together from pulsing their bombs in
                 // step.
-                this.bombIndex = (float) ((double) this.bombTime*Game1.rand.NextDouble());
+                this.bombIndex = (float) (this.bombTime*Game1.rand.NextDouble());
                 // The vertex array and angleIncrement are static or shared, so each new robo
                 // overwrites them. With 32 divisions the step is 2*pi/32, about 0.196 rad.
                 BombingRobo.vertices2 = new VertexPositionColor[divisions + 1];
-                Game1.angleIncrement = (float) (2.0*Math.PI/(double) this.divisions);
+                Game1.angleIncrement = (float) (2.0*Math.PI/this.divisions);
             }
 
             internal override void Draw(SpriteBatch spriteBatch)
@@ -420,8 +418,8 @@ namespace ArchRobo
                     }
                     // The circle is kept centred on the robo by moving its top-left corner up and
                     // left by the radius.
-                    Vector2 middle = adjuster + base.position + new Vector2((float) Game1.EnemyRobo.width/2f - radius,
-                        (float) Game1.EnemyRobo.width/2f - radius);
+                    Vector2 middle = adjuster + base.position + new Vector2(Game1.EnemyRobo.width/2f - radius,
+                        Game1.EnemyRobo.width/2f - radius);
                     spriteBatch.Draw(Game1.redCircle,
                         new Rectangle((int) middle.X, (int) middle.Y, (int) (2f*radius), (int) (2f*radius)),
                         Microsoft.Xna.Framework.Color.White);
@@ -431,7 +429,7 @@ namespace ArchRobo
             internal override void Update(GameTime gameTime)
             {
                 base.Update(gameTime);
-                float elapsed = (float) gameTime.ElapsedGameTime.Milliseconds/1000f;
+                float elapsed = gameTime.ElapsedGameTime.Milliseconds/1000f;
                 this.bombIndex += elapsed;
                 // BombIndex resets once it passes bombTime, which starts the ring again at radius
                 // 0.
@@ -478,7 +476,7 @@ namespace ArchRobo
                 base.collisionTexture = Game1.blue1;
                 base.currentTexture = Game1.blue1;
                 // The random start phase keeps bosses from firing in step.
-                this.firingIndex = (float) ((double) this.firingTime*Game1.rand.NextDouble());
+                this.firingIndex = (float) (this.firingTime*Game1.rand.NextDouble());
             }
 
             /// <summary>
@@ -487,7 +485,7 @@ namespace ArchRobo
             /// </summary>
             protected void FireRoboSurvival(GameTime gameTime)
             {
-                float elapsed = (float)gameTime.ElapsedGameTime.Milliseconds / 1000f;
+                float elapsed = gameTime.ElapsedGameTime.Milliseconds / 1000f;
                 this.firingIndex += elapsed;
                 if (this.firingIndex > this.firingTime)
                 {
@@ -532,7 +530,6 @@ namespace ArchRobo
                     angle =
                         (float)
                             Math.Atan(
-                                (double)
                                     ((Game1.heroPositions[this.target].Y - base.position.Y) /
                                      (Game1.heroPositions[this.target].X - base.position.X)));
                     if (Game1.heroPositions[this.target].X < base.position.X)
@@ -543,7 +540,7 @@ namespace ArchRobo
                 // Shots start 15 units up and left of the robo centre, so a 30-unit shot sprite is
                 // centred on it.
                 Vector2 start = base.position +
-                                new Vector2((float) Game1.EnemyRobo.width/2f, (float) Game1.EnemyRobo.width/2f) -
+                                new Vector2(Game1.EnemyRobo.width/2f, Game1.EnemyRobo.width/2f) -
                                 new Vector2(15f, 15f);
                 Game1.enemyWeapons.AddLast(new Game1.EnemyWeapon(start, angle));
                 if (Options.soundEffects)
@@ -571,7 +568,6 @@ namespace ArchRobo
                     angle =
                         (float)
                             Math.Atan(
-                                (double)
                                     ((Game1.heroPosition.Y - base.position.Y)/
                                      (Game1.heroPosition.X - base.position.X)));
                     if (Game1.heroPosition.X < base.position.X)
@@ -580,7 +576,7 @@ namespace ArchRobo
                     }
                 }
                 Vector2 start = base.position +
-                                new Vector2((float) Game1.EnemyRobo.width/2f, (float) Game1.EnemyRobo.width/2f) -
+                                new Vector2(Game1.EnemyRobo.width/2f, Game1.EnemyRobo.width/2f) -
                                 new Vector2(15f, 15f);
                 Game1.enemyWeapons.AddLast(new Game1.EnemyWeapon(start, angle));
                 if (Options.soundEffects)
@@ -606,7 +602,7 @@ namespace ArchRobo
 
             protected virtual void FireRobo(GameTime gameTime)
             {
-                float elapsed = (float) gameTime.ElapsedGameTime.Milliseconds/1000f;
+                float elapsed = gameTime.ElapsedGameTime.Milliseconds/1000f;
                 this.firingIndex += elapsed;
                 if (this.firingIndex > this.firingTime)
                 {
@@ -620,7 +616,7 @@ namespace ArchRobo
 
             protected void MoveRobo(GameTime gameTime)
             {
-                float elapsed = (float) gameTime.ElapsedGameTime.Milliseconds/1000f;
+                float elapsed = gameTime.ElapsedGameTime.Milliseconds/1000f;
                 this.moveCounter += elapsed;
                 if (this.moveCounter > this.moveTime)
                 {
@@ -645,7 +641,6 @@ namespace ArchRobo
                             this.angle =
                                 (float)
                                     Math.Atan(
-                                        (double)
                                             ((Game1.heroPosition.Y - base.position.Y)/
                                              (Game1.heroPosition.X - base.position.X)));
                         }
@@ -661,13 +656,13 @@ namespace ArchRobo
                 }
                 // Bosses move at a fixed 400, not roboSpeed. The const roboSpeed field hides the
                 // base field and is not read here.
-                int newX = (int) (base.position.X + 400.0*Math.Cos((double) this.angle)*(double) elapsed);
-                int newY = (int) (base.position.Y + 400.0*Math.Sin((double) this.angle)*(double) elapsed);
+                int newX = (int) (base.position.X + 400.0*Math.Cos(this.angle)*elapsed);
+                int newY = (int) (base.position.Y + 400.0*Math.Sin(this.angle)*elapsed);
                 Rectangle roboRectangle = new Rectangle(newX, newY, Game1.EnemyRobo.width, Game1.EnemyRobo.width);
                 if (!base.CheckCollision(roboRectangle))
                 {
-                    base.position.X = (float) newX;
-                    base.position.Y = (float) newY;
+                    base.position.X = newX;
+                    base.position.Y = newY;
                 }
                 else
                 {
@@ -678,7 +673,7 @@ namespace ArchRobo
 
             protected void MoveRoboSurvival(GameTime gameTime)
             {
-                float elapsed = (float)gameTime.ElapsedGameTime.Milliseconds / 1000f;
+                float elapsed = gameTime.ElapsedGameTime.Milliseconds / 1000f;
                 this.moveCounter += elapsed;
                 if (this.moveCounter > this.moveTime)
                 {
@@ -705,7 +700,6 @@ namespace ArchRobo
                             this.angle =
                                 (float)
                                     Math.Atan(
-                                        (double)
                                             ((Game1.heroPositions[playerInt].Y - this.position.Y) /
                                              (Game1.heroPositions[playerInt].X - this.position.X)));
                         }
@@ -719,13 +713,13 @@ namespace ArchRobo
                         this.angle = (float)(Game1.rand.NextDouble() * 2.0 * Math.PI);
                     }
                 }
-                int newX = (int)(this.position.X + 400 * Math.Cos((double)this.angle) * elapsed);
-                int newY = (int)(this.position.Y + 400 * Math.Sin((double)this.angle) * elapsed);
+                int newX = (int)(this.position.X + 400 * Math.Cos(this.angle) * elapsed);
+                int newY = (int)(this.position.Y + 400 * Math.Sin(this.angle) * elapsed);
                 Rectangle roboRectangle = new Rectangle(newX, newY, Game1.EnemyRobo.width, Game1.EnemyRobo.width);
                 if (!this.CheckCollision(roboRectangle))
                 {
-                    this.position.X = (float)newX;
-                    this.position.Y = (float)newY;
+                    this.position.X = newX;
+                    this.position.Y = newY;
                 }
                 else
                 {
@@ -756,8 +750,8 @@ namespace ArchRobo
                 base.texture3 = Game1.magenta3;
                 base.collisionTexture = Game1.magenta1;
                 base.currentTexture = Game1.magenta1;
-                this.missileIndex = (float) ((double) this.missileTime*Game1.rand.NextDouble());
-                this.shieldIndex = (float) ((double) this.shieldTime*Game1.rand.NextDouble());
+                this.missileIndex = (float) (this.missileTime*Game1.rand.NextDouble());
+                this.shieldIndex = (float) (this.shieldTime*Game1.rand.NextDouble());
             }
 
             internal override void Draw(SpriteBatch spriteBatch)
@@ -787,8 +781,8 @@ namespace ArchRobo
                     // HeroCenter here is the view position from above, so this is the same
                     // world-to-screen offset the other Draw methods use.
                     Vector2 adjuster = Game1.heroCenter - heroCenter;
-                    Vector2 middle = adjuster + base.position + new Vector2((float) Game1.EnemyRobo.width/2f - this.shieldRadius,
-                        (float) Game1.EnemyRobo.width/2f - this.shieldRadius);
+                    Vector2 middle = adjuster + base.position + new Vector2(Game1.EnemyRobo.width/2f - this.shieldRadius,
+                        Game1.EnemyRobo.width/2f - this.shieldRadius);
                     spriteBatch.Draw(Game1.blueCircle,
                         new Rectangle((int) middle.X, (int) middle.Y, (int) (2f*this.shieldRadius),
                             (int) (2f*this.shieldRadius)), Microsoft.Xna.Framework.Color.White);
@@ -798,7 +792,7 @@ namespace ArchRobo
             internal override void Update(GameTime gameTime)
             {
                 base.Update(gameTime);
-                float elapsed = (float) gameTime.ElapsedGameTime.Milliseconds/1000f;
+                float elapsed = gameTime.ElapsedGameTime.Milliseconds/1000f;
                 this.shieldIndex += elapsed;
                 if (this.shieldIndex > this.shieldTime)
                 {
@@ -866,7 +860,7 @@ namespace ArchRobo
                 // with the shorter time.
                 base.firingTime = 0.5f;
                 base.missileTime = 1f;
-                base.missileIndex = (float) ((double) this.missileTime*Game1.rand.NextDouble());
+                base.missileIndex = (float) (this.missileTime*Game1.rand.NextDouble());
             }
 
             /// <summary>
@@ -876,7 +870,7 @@ namespace ArchRobo
             protected override void FireRobo(GameTime gameTime)
             {
                 base.FireRobo(gameTime);
-                float elapsed = (float) gameTime.ElapsedGameTime.Milliseconds/1000f;
+                float elapsed = gameTime.ElapsedGameTime.Milliseconds/1000f;
                 this.firingIndex2 += elapsed;
                 if (this.firingIndex2 > this.firingTime2)
                 {
@@ -894,7 +888,7 @@ namespace ArchRobo
                 for (int i = 0; i < 6; i++)
                 {
                     Vector2 start = base.position +
-                                    new Vector2((float) Game1.EnemyRobo.width/2f, (float) Game1.EnemyRobo.width/2f) -
+                                    new Vector2(Game1.EnemyRobo.width/2f, Game1.EnemyRobo.width/2f) -
                                     new Vector2(15f, 15f);
                     // Six shots spaced pi/3 apart (60 degrees) from 0, the same pattern as
                     // StarFiringRobo.
@@ -947,8 +941,8 @@ namespace ArchRobo
                 base.collisionTexture = Game1.green1;
                 base.currentTexture = Game1.green1;
                 StarFiringRobo.vertices2 = new VertexPositionColor[divisions + 1];
-                this.firingIndex = (float) ((double) this.firingTime*Game1.rand.NextDouble());
-                this.shieldIndex = (float) ((double) this.shieldTime*Game1.rand.NextDouble());
+                this.firingIndex = (float) (this.firingTime*Game1.rand.NextDouble());
+                this.shieldIndex = (float) (this.shieldTime*Game1.rand.NextDouble());
             }
 
             /// <summary>
@@ -957,7 +951,7 @@ namespace ArchRobo
             /// </summary>
             internal override void Update(GameTime gameTime)
             {
-                float elapsed = (float) gameTime.ElapsedGameTime.Milliseconds/1000f;
+                float elapsed = gameTime.ElapsedGameTime.Milliseconds/1000f;
                 base.Update(gameTime);
                 this.FireRobo(gameTime);
                 // ShieldIndex cycles every 4 s. Nothing in this class draws a shield.
@@ -970,7 +964,7 @@ namespace ArchRobo
 
             protected void FireRobo(GameTime gameTime)
             {
-                float elapsed = (float) gameTime.ElapsedGameTime.Milliseconds/1000f;
+                float elapsed = gameTime.ElapsedGameTime.Milliseconds/1000f;
                 this.firingIndex += elapsed;
                 if (this.firingIndex > this.firingTime)
                 {
@@ -993,7 +987,7 @@ namespace ArchRobo
                 for (int i = 0; i < 6; i++)
                 {
                     Vector2 start = base.position +
-                                    new Vector2((float) Game1.EnemyRobo.width/2f, (float) Game1.EnemyRobo.width/2f) -
+                                    new Vector2(Game1.EnemyRobo.width/2f, Game1.EnemyRobo.width/2f) -
                                     new Vector2(15f, 15f);
                     Game1.enemyWeapons.AddLast(new Game1.EnemyWeapon(start, (float)Math.PI / 3 * i));
                 }

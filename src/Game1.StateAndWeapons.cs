@@ -289,7 +289,7 @@ namespace ArchRobo
                 {
                     // Only the Milliseconds component is used. It wraps at 1000, so a frame of one
                     // second or more would move the shot far too little.
-                    float seconds = (float)gameTime.ElapsedGameTime.Milliseconds / 1000.0f;
+                    float seconds = gameTime.ElapsedGameTime.Milliseconds / 1000.0f;
 
                     time += seconds;
 
@@ -467,7 +467,7 @@ namespace ArchRobo
 
                 internal override void Update(GameTime gameTime)
                 {
-                    float seconds = (float)gameTime.ElapsedGameTime.Milliseconds / 1000.0f;
+                    float seconds = gameTime.ElapsedGameTime.Milliseconds / 1000.0f;
 
                     time += seconds;
 
