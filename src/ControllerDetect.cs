@@ -211,7 +211,7 @@ namespace ArchRobo
                 {
                     // With no format arguments this only returns the file name, unless it holds
                     // braces, which throw and end in the catch.
-                    fileNamePathed = string.Format(fileName);
+                    fileNamePathed = fileName;
 
                     fileNamePathed = Path.Combine(container.Path, fileNamePathed);
 
@@ -259,7 +259,7 @@ namespace ArchRobo
             {
                 using (StorageContainer container = ScreenManager.StorageDevice.OpenContainer("ArchRobo"))
                 {
-                    fileNamePathed = string.Format(fileName);
+                    fileNamePathed = fileName;
 
                     fileNamePathed = Path.Combine(container.Path, fileNamePathed);
 

@@ -82,8 +82,7 @@ namespace ArchRobo
                 // A player's own weapons never hit them.
                 if ((int)weapon.player == player)
                     continue;
-                bool CheckWeaponCollisionSurvival1 = CheckWeaponCollisionSurvival(weapon.position, WEAPONWIDTH, WEAPONWIDTH, player);
-                if (CheckWeaponCollisionSurvival1)
+                if (CheckWeaponCollisionSurvival(weapon.position, WEAPONWIDTH, WEAPONWIDTH, player))
                 {
                     // The collection is changed inside its own foreach. The return straight after
                     // means the enumerator is never advanced again, which standard collections
@@ -112,8 +111,7 @@ namespace ArchRobo
                 Rectangle hero = new Rectangle((int)heroPositions[player].X, (int)heroPositions[player].Y, currentHeroTexture.Width, currentHeroTexture.Height);
                 foreach (VerticalLaserBrick laserBrick in laserBricks)
                 {
-                    bool CheckHeroCollision1 = laserBrick.CheckHeroCollision(hero, player);
-                    if (CheckHeroCollision1)
+                    if (laserBrick.CheckHeroCollision(hero, player))
                     {
                         liveses[player]--;
                         weaponCounters[player] = 0f;
@@ -171,9 +169,8 @@ namespace ArchRobo
                     player2 = (int)activeControllers[j];
                     if (multiStates[player2] != MultiState.normal || immunes[player2])
                         continue;
-                    bool CheckMutualCollision1 = CheckMutualCollision(player1, player2);
                     //killing possibilities
-                    if (CheckMutualCollision1)
+                    if (CheckMutualCollision(player1, player2))
                     {
                         // On contact both heroes die, except one whose juggernautIndexes entry is
                         // non-zero. If both are juggernauts, nobody dies.
@@ -261,8 +258,7 @@ namespace ArchRobo
                     if (multiStates[player2] != MultiState.normal || immunes[player2])
                         continue;
                     //killing possibilities
-                    bool CheckBattleBomb1 = CheckBattleBomb(player1, player2);
-                    if (CheckBattleBomb1)
+                    if (CheckBattleBomb(player1, player2))
                     {
                         liveses[player2]--;
                         weaponCounters[player2] = 0f;
@@ -296,8 +292,7 @@ namespace ArchRobo
                     if (multiStates[player2] != MultiState.normal || immunes[player2])
                         continue;
                     //killing possibilities
-                    bool CheckBattleSpikedShield1 = CheckBattleSpikedShield(player1, player2);
-                    if (CheckBattleSpikedShield1)
+                    if (CheckBattleSpikedShield(player1, player2))
                     {
                         liveses[player2]--;
                         weaponCounters[player2] = 0f;
@@ -332,8 +327,7 @@ namespace ArchRobo
                     if (multiStates[player2] != MultiState.normal || immunes[player2])
                         continue;
                     //killing possibilities
-                    bool CheckBattleLaserHits1 = CheckBattleLaserHits(player1, player2);
-                    if (CheckBattleLaserHits1)
+                    if (CheckBattleLaserHits(player1, player2))
                     {
                         liveses[player2]--;
                         weaponCounters[player2] = 0f;

@@ -597,7 +597,7 @@ namespace ArchRobo
     private void ReadLevel()
       {
         //THIS SECTION IS FOR READING FROM A FILE
-      	string theLevelString = string.Format("Levels/level" + levelNumber + ".txt");
+      	string theLevelString = "Levels/level" + levelNumber + ".txt";
       	theLevelString = System.IO.Path.Combine(StorageContainer.TitleLocation, 
       	"Content/" + theLevelString);
 

@@ -552,7 +552,7 @@ namespace ArchRobo
             {
                 using (StorageContainer container = ScreenManager.StorageDevice.OpenContainer("ArchRobo"))
                 {
-                    string filename = string.Format(fileName);
+                    string filename = fileName;
                     filename = Path.Combine(container.Path, filename);
                     StreamWriter sw = new StreamWriter(filename);
                     using (sw)
@@ -581,7 +581,7 @@ namespace ArchRobo
             {
                 using (StorageContainer container = ScreenManager.StorageDevice.OpenContainer("ArchRobo"))
                 {
-                    string filename = string.Format(fileName);
+                    string filename = fileName;
                     filename = Path.Combine(container.Path, filename);
                     StreamWriter sw = new StreamWriter(filename);
                     using (sw)

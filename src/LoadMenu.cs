@@ -46,7 +46,7 @@ namespace ArchRobo
             {
                 using (StorageContainer container = ScreenManager.StorageDevice.OpenContainer("ArchRobo"))
                 {
-                    String filename = string.Format("autosave.txt");
+                    String filename = "autosave.txt";
                     filename = Path.Combine(container.Path, filename);
                     // The label is reset before the file check. A missing file therefore shows
                     // only "AutoSave: " with no date or level, and a reload never appends twice.
@@ -92,7 +92,7 @@ namespace ArchRobo
 
                 using (StorageContainer container = ScreenManager.StorageDevice.OpenContainer("ArchRobo"))
                 {
-                    String filename = string.Format("1.txt");
+                    String filename = "1.txt";
                     filename = Path.Combine(container.Path, filename);
                     // Same layout and parsing as the autosave block. Only the file name and the
                     // label prefix differ.
@@ -130,7 +130,7 @@ namespace ArchRobo
 
                 using (StorageContainer container = ScreenManager.StorageDevice.OpenContainer("ArchRobo"))
                 {
-                    String filename = string.Format("2.txt");
+                    String filename = "2.txt";
                     filename = Path.Combine(container.Path, filename);
                     no2 = "2. ";
 
@@ -166,7 +166,7 @@ namespace ArchRobo
 
                 using (StorageContainer container = ScreenManager.StorageDevice.OpenContainer("ArchRobo"))
                 {
-                    String filename = string.Format("3.txt");
+                    String filename = "3.txt";
                     filename = Path.Combine(container.Path, filename);
                     no3 = "3. ";
 
@@ -202,7 +202,7 @@ namespace ArchRobo
 
                 using (StorageContainer container = ScreenManager.StorageDevice.OpenContainer("ArchRobo"))
                 {
-                    String filename = string.Format("4.txt");
+                    String filename = "4.txt";
                     filename = Path.Combine(container.Path, filename);
                     no4 = "4. ";
 
@@ -238,7 +238,7 @@ namespace ArchRobo
 
                 using (StorageContainer container = ScreenManager.StorageDevice.OpenContainer("ArchRobo"))
                 {
-                    String filename = string.Format("5.txt");
+                    String filename = "5.txt";
                     filename = Path.Combine(container.Path, filename);
                     // The last slot. An exception anywhere in the six blocks lands in the empty
                     // catch, and the labels read so far stay as they are.

@@ -286,7 +286,7 @@ namespace ArchRobo
             {
                 using (StorageContainer container = ScreenManager.StorageDevice.OpenContainer("ArchRobo"))
                 {
-                    string fileName = string.Format("options.txt");
+                    string fileName = "options.txt";
                     fileName = Path.Combine(container.Path, fileName);
                     using (StreamWriter writer = new StreamWriter(fileName))
                     {
@@ -313,7 +313,7 @@ namespace ArchRobo
             {
                 using (StorageContainer container = ScreenManager.StorageDevice.OpenContainer("ArchRobo"))
                 {
-                    string fileName = string.Format("options.txt");
+                    string fileName = "options.txt";
 
                     fileName = Path.Combine(container.Path, fileName);
 

@@ -70,7 +70,7 @@ namespace ArchRobo
             {
                 using (StorageContainer container = ScreenManager.StorageDevice.OpenContainer("ArchRobo"))
                 {
-                    string fileName = string.Format("1.txt");
+                    string fileName = "1.txt";
 
 
                     fileName = Path.Combine(container.Path, fileName);
@@ -97,7 +97,7 @@ namespace ArchRobo
                 }
                 using (StorageContainer container = ScreenManager.StorageDevice.OpenContainer("ArchRobo"))
                 {
-                    string fileName = string.Format("2.txt");
+                    string fileName = "2.txt";
 
 
                     fileName = Path.Combine(container.Path, fileName);
@@ -119,7 +119,7 @@ namespace ArchRobo
                 }
                 using (StorageContainer container = ScreenManager.StorageDevice.OpenContainer("ArchRobo"))
                 {
-                    string fileName = string.Format("3.txt");
+                    string fileName = "3.txt";
 
 
                     fileName = Path.Combine(container.Path, fileName);
@@ -141,7 +141,7 @@ namespace ArchRobo
                 }
                 using (StorageContainer container = ScreenManager.StorageDevice.OpenContainer("ArchRobo"))
                 {
-                    string fileName = string.Format("4.txt");
+                    string fileName = "4.txt";
 
 
                     fileName = Path.Combine(container.Path, fileName);
@@ -163,7 +163,7 @@ namespace ArchRobo
                 }
                 using (StorageContainer container = ScreenManager.StorageDevice.OpenContainer("ArchRobo"))
                 {
-                    string fileName = string.Format("5.txt");
+                    string fileName = "5.txt";
 
 
                     fileName = Path.Combine(container.Path, fileName);
@@ -378,7 +378,7 @@ namespace ArchRobo
                                     {
                                         // Builds "N.txt" for slot N, the same name Game1.Save is
                                         // given.
-                                        string fileName = string.Format(selected.ToString() + ".txt");
+                                        string fileName = selected.ToString() + ".txt";
 
 
                                         fileName = Path.Combine(container.Path, fileName);
