@@ -29,19 +29,18 @@ namespace ArchRobo
                 {
                     return false;
                 }
-                // Corners of the missile's square box, width on each side: position is top-right,
-                // position2 bottom-left, position3 bottom-right.
-                Vector2 position = this.position;
-                Vector2 position2 = this.position;
-                Vector2 position3 = this.position;
-                position.X += width;
-                position2.Y += width;
-                position3.X += width;
-                position3.Y += width;
+                // Corners of the missile's square box, width on each side.
+                Vector2 topRight = this.position;
+                Vector2 bottomLeft = this.position;
+                Vector2 bottomRight = this.position;
+                topRight.X += width;
+                bottomLeft.Y += width;
+                bottomRight.X += width;
+                bottomRight.Y += width;
                 // The laser is the segment from the hero to laserPosition. A hit means it crosses
                 // any of the four box edges. A laser lying wholly inside the box crosses no edge
                 // and so is not counted.
-                if (Game1.SegmentIntersection(heroPosition, laserPosition, this.position, position) || Game1.SegmentIntersection(heroPosition, laserPosition, this.position, position2) || Game1.SegmentIntersection(heroPosition, laserPosition, position, position3) || Game1.SegmentIntersection(heroPosition, laserPosition, position2, position3))
+                if (Game1.SegmentIntersection(heroPosition, laserPosition, this.position, topRight) || Game1.SegmentIntersection(heroPosition, laserPosition, this.position, bottomLeft) || Game1.SegmentIntersection(heroPosition, laserPosition, topRight, bottomRight) || Game1.SegmentIntersection(heroPosition, laserPosition, bottomLeft, bottomRight))
                 {
                     return true;
                 }
@@ -121,12 +120,12 @@ namespace ArchRobo
             {
                 // The bomb is an expanding ring. Its radius grows linearly with the bomb index.
                 // Example: index at half of bombTime gives a radius of maxRadius / 2.
-                float num = Game1.maxRadius * Game1.bombIndexes[player] / Game1.bombTime;
-                Vector2 value = Game1.heroPositions[player] + new Vector2(Game1.hero1A.Width / 2f, Game1.hero1A.Height / 2f);
-                Vector2 value2 = new Vector2(this.position.X + width / 2f, this.position.Y + width / 2f);
+                float radius = Game1.maxRadius * Game1.bombIndexes[player] / Game1.bombTime;
+                Vector2 ringCenter = Game1.heroPositions[player] + new Vector2(Game1.hero1A.Width / 2f, Game1.hero1A.Height / 2f);
+                Vector2 roboCenter = new Vector2(this.position.X + width / 2f, this.position.Y + width / 2f);
                 // A hit needs the centre distance inside a band of ±42.43 around the ring radius.
                 // Things well inside the ring are not hit again.
-                return Vector2.Distance(value, value2) > num - 42.43f && Vector2.Distance(value, value2) < num + 42.43f;
+                return Vector2.Distance(ringCenter, roboCenter) > radius - 42.43f && Vector2.Distance(ringCenter, roboCenter) < radius + 42.43f;
             }
             /// <summary>
             /// Hit when the missile lies within one shield width of the shield and in the
@@ -135,14 +134,14 @@ namespace ArchRobo
             /// </summary>
             internal bool CheckSpikedShieldHit(Vector2 shieldPosition, float angle)
             {
-                Vector2 value = new Vector2((float)Math.Cos(angle), (float)Math.Sin(angle));
-                float num = Vector2.Distance(this.position, shieldPosition);
-                if (num <= Game1.spikedShield.Width)
+                Vector2 facing = new Vector2((float)Math.Cos(angle), (float)Math.Sin(angle));
+                float distance = Vector2.Distance(this.position, shieldPosition);
+                if (distance <= Game1.spikedShield.Width)
                 {
-                    Vector2 vector = this.position - shieldPosition;
-                    vector.Normalize();
-                    float num2 = Vector2.Dot(value, vector);
-                    if (num2 <= 1f && num2 >= 0f)
+                    Vector2 direction = this.position - shieldPosition;
+                    direction.Normalize();
+                    float dot = Vector2.Dot(facing, direction);
+                    if (dot <= 1f && dot >= 0f)
                     {
                         return true;
                     }
@@ -151,27 +150,27 @@ namespace ArchRobo
             }
             internal bool CheckBombHit()
             {
-                float num = Game1.maxRadius * Game1.bombIndex / Game1.bombTime;
-                Vector2 value = heroPosition + new Vector2(hero1A.Width / 2f, hero1A.Height / 2f);
-                Vector2 value2 = new Vector2(this.position.X + width / 2f, this.position.Y + width / 2f);
-                return Vector2.Distance(value, value2) > num - 42.43f && Vector2.Distance(value, value2) < num + 42.43f;
+                float radius = Game1.maxRadius * Game1.bombIndex / Game1.bombTime;
+                Vector2 ringCenter = heroPosition + new Vector2(hero1A.Width / 2f, hero1A.Height / 2f);
+                Vector2 roboCenter = new Vector2(this.position.X + width / 2f, this.position.Y + width / 2f);
+                return Vector2.Distance(ringCenter, roboCenter) > radius - 42.43f && Vector2.Distance(ringCenter, roboCenter) < radius + 42.43f;
             }
             /// <summary>
             /// Same band test as the bomb, but the ring has a fixed radius of 64 around the hero.
             /// </summary>
             internal bool CheckJuggernautHit()
             {
-                float num = 64f;
-                Vector2 value = heroPosition + new Vector2(hero1A.Width / 2f, hero1A.Height / 2f);
-                Vector2 value2 = new Vector2(this.position.X + width / 2f, this.position.Y + width / 2f);
-                return Vector2.Distance(value, value2) > num - 42.43f && Vector2.Distance(value, value2) < num + 42.43f;
+                float radius = 64f;
+                Vector2 ringCenter = heroPosition + new Vector2(hero1A.Width / 2f, hero1A.Height / 2f);
+                Vector2 roboCenter = new Vector2(this.position.X + width / 2f, this.position.Y + width / 2f);
+                return Vector2.Distance(ringCenter, roboCenter) > radius - 42.43f && Vector2.Distance(ringCenter, roboCenter) < radius + 42.43f;
             }
             internal bool CheckJuggernautHitSurvival(int player)
             {
-                float num = 64f;
-                Vector2 value = heroPositions[player] + new Vector2(hero1A.Width / 2f, hero1A.Height / 2f);
-                Vector2 value2 = new Vector2(this.position.X + width / 2f, this.position.Y + width / 2f);
-                return Vector2.Distance(value, value2) > num - 42.43f && Vector2.Distance(value, value2) < num + 42.43f;
+                float radius = 64f;
+                Vector2 ringCenter = heroPositions[player] + new Vector2(hero1A.Width / 2f, hero1A.Height / 2f);
+                Vector2 roboCenter = new Vector2(this.position.X + width / 2f, this.position.Y + width / 2f);
+                return Vector2.Distance(ringCenter, roboCenter) > radius - 42.43f && Vector2.Distance(ringCenter, roboCenter) < radius + 42.43f;
             }
         }
 
@@ -212,51 +211,51 @@ namespace ArchRobo
                 {
                     return false;
                 }
-                Rectangle rectangle = new Rectangle((int)this.position.X, (int)this.position.Y, width, width);
-                Vector2 vector = shieldPosition + Game1.spikedShield.Width * new Vector2((float)Math.Cos(angle), (float)Math.Sin(angle));
-                Point point = new Point((int)vector.X, (int)vector.Y);
-                if (rectangle.Contains(point))
+                Rectangle roboRectangle = new Rectangle((int)this.position.X, (int)this.position.Y, width, width);
+                Vector2 tip = shieldPosition + Game1.spikedShield.Width * new Vector2((float)Math.Cos(angle), (float)Math.Sin(angle));
+                Point tipPoint = new Point((int)tip.X, (int)tip.Y);
+                if (roboRectangle.Contains(tipPoint))
                 {
                     return true;
                 }
-                Vector2 vector2 = shieldPosition + Game1.spikedShield.Width * new Vector2((float)Math.Cos(angle + Math.PI / 2.0), (float)Math.Sin(angle + Math.PI / 2.0));
-                Point point2 = new Point((int)vector2.X, (int)vector2.Y);
-                if (rectangle.Contains(point2))
+                Vector2 side1 = shieldPosition + Game1.spikedShield.Width * new Vector2((float)Math.Cos(angle + Math.PI / 2.0), (float)Math.Sin(angle + Math.PI / 2.0));
+                Point side1Point = new Point((int)side1.X, (int)side1.Y);
+                if (roboRectangle.Contains(side1Point))
                 {
                     return true;
                 }
-                Vector2 vector3 = shieldPosition + Game1.spikedShield.Width * new Vector2((float)Math.Cos(angle - Math.PI / 2.0), (float)Math.Sin(angle - Math.PI / 2.0));
-                Point point3 = new Point((int)vector3.X, (int)vector3.Y);
-                if (rectangle.Contains(point3))
+                Vector2 side2 = shieldPosition + Game1.spikedShield.Width * new Vector2((float)Math.Cos(angle - Math.PI / 2.0), (float)Math.Sin(angle - Math.PI / 2.0));
+                Point side2Point = new Point((int)side2.X, (int)side2.Y);
+                if (roboRectangle.Contains(side2Point))
                 {
                     return true;
                 }
-                Vector2 vector4 = shieldPosition + Game1.spikedShield.Width * new Vector2((float)Math.Cos(angle + Math.PI / 4.0), (float)Math.Sin(angle + Math.PI / 4.0));
-                Point point4 = new Point((int)vector4.X, (int)vector4.Y);
-                if (rectangle.Contains(point4))
+                Vector2 diagonal1 = shieldPosition + Game1.spikedShield.Width * new Vector2((float)Math.Cos(angle + Math.PI / 4.0), (float)Math.Sin(angle + Math.PI / 4.0));
+                Point diagonal1Point = new Point((int)diagonal1.X, (int)diagonal1.Y);
+                if (roboRectangle.Contains(diagonal1Point))
                 {
                     return true;
                 }
-                Vector2 vector5 = shieldPosition + Game1.spikedShield.Width * new Vector2((float)Math.Cos(angle - Math.PI / 4.0), (float)Math.Sin(angle - Math.PI / 4.0));
-                Point point5 = new Point((int)vector5.X, (int)vector5.Y);
-                if (rectangle.Contains(point5))
+                Vector2 diagonal2 = shieldPosition + Game1.spikedShield.Width * new Vector2((float)Math.Cos(angle - Math.PI / 4.0), (float)Math.Sin(angle - Math.PI / 4.0));
+                Point diagonal2Point = new Point((int)diagonal2.X, (int)diagonal2.Y);
+                if (roboRectangle.Contains(diagonal2Point))
                 {
                     return true;
                 }
-                Point point6 = new Point((int)shieldPosition.X, (int)shieldPosition.Y);
-                if (rectangle.Contains(point6))
+                Point centerPoint = new Point((int)shieldPosition.X, (int)shieldPosition.Y);
+                if (roboRectangle.Contains(centerPoint))
                 {
                     return true;
                 }
-                Vector2 vector6 = shieldPosition + Game1.spikedShield.Width / 2f * new Vector2((float)Math.Cos(angle + Math.PI / 2.0), (float)Math.Sin(angle + Math.PI / 2.0));
-                Point point7 = new Point((int)vector6.X, (int)vector6.Y);
-                if (rectangle.Contains(point7))
+                Vector2 halfSide1 = shieldPosition + Game1.spikedShield.Width / 2f * new Vector2((float)Math.Cos(angle + Math.PI / 2.0), (float)Math.Sin(angle + Math.PI / 2.0));
+                Point halfSide1Point = new Point((int)halfSide1.X, (int)halfSide1.Y);
+                if (roboRectangle.Contains(halfSide1Point))
                 {
                     return true;
                 }
-                Vector2 vector7 = shieldPosition + Game1.spikedShield.Width / 2f * new Vector2((float)Math.Cos(angle - Math.PI / 2.0), (float)Math.Sin(angle - Math.PI / 2.0));
-                Point point8 = new Point((int)vector7.X, (int)vector7.Y);
-                return rectangle.Contains(point8);
+                Vector2 halfSide2 = shieldPosition + Game1.spikedShield.Width / 2f * new Vector2((float)Math.Cos(angle - Math.PI / 2.0), (float)Math.Sin(angle - Math.PI / 2.0));
+                Point halfSide2Point = new Point((int)halfSide2.X, (int)halfSide2.Y);
+                return roboRectangle.Contains(halfSide2Point);
             }
             internal bool CheckLaserIntersection()
             {
@@ -264,14 +263,14 @@ namespace ArchRobo
                 {
                     return false;
                 }
-                Vector2 position = this.position;
-                Vector2 position2 = this.position;
-                Vector2 position3 = this.position;
-                position.X += width;
-                position2.Y += width;
-                position3.X += width;
-                position3.Y += width;
-                return Game1.SegmentIntersection(heroPosition, laserPosition, this.position, position) || Game1.SegmentIntersection(heroPosition, laserPosition, this.position, position2) || Game1.SegmentIntersection(heroPosition, laserPosition, position, position3) || Game1.SegmentIntersection(heroPosition, laserPosition, position2, position3);
+                Vector2 topRight = this.position;
+                Vector2 bottomLeft = this.position;
+                Vector2 bottomRight = this.position;
+                topRight.X += width;
+                bottomLeft.Y += width;
+                bottomRight.X += width;
+                bottomRight.Y += width;
+                return Game1.SegmentIntersection(heroPosition, laserPosition, this.position, topRight) || Game1.SegmentIntersection(heroPosition, laserPosition, this.position, bottomLeft) || Game1.SegmentIntersection(heroPosition, laserPosition, topRight, bottomRight) || Game1.SegmentIntersection(heroPosition, laserPosition, bottomLeft, bottomRight);
             }
             /// <summary>
             /// Survival version: the laser segment runs from this player's hero to this player's
@@ -283,14 +282,14 @@ namespace ArchRobo
                 {
                     return false;
                 }
-                Vector2 position = this.position;
-                Vector2 position2 = this.position;
-                Vector2 position3 = this.position;
-                position.X += width;
-                position2.Y += width;
-                position3.X += width;
-                position3.Y += width;
-                return Game1.SegmentIntersection(heroPositions[player], laserPositions[player], this.position, position) || Game1.SegmentIntersection(heroPositions[player], laserPositions[player], this.position, position2) || Game1.SegmentIntersection(heroPositions[player], laserPositions[player], position, position3) || Game1.SegmentIntersection(heroPositions[player], laserPositions[player], position2, position3);
+                Vector2 topRight = this.position;
+                Vector2 bottomLeft = this.position;
+                Vector2 bottomRight = this.position;
+                topRight.X += width;
+                bottomLeft.Y += width;
+                bottomRight.X += width;
+                bottomRight.Y += width;
+                return Game1.SegmentIntersection(heroPositions[player], laserPositions[player], this.position, topRight) || Game1.SegmentIntersection(heroPositions[player], laserPositions[player], this.position, bottomLeft) || Game1.SegmentIntersection(heroPositions[player], laserPositions[player], topRight, bottomRight) || Game1.SegmentIntersection(heroPositions[player], laserPositions[player], bottomLeft, bottomRight);
             }
             /// <summary>
             /// The world-to-screen offset follows the campaign hero, the only survival player, or
@@ -299,27 +298,27 @@ namespace ArchRobo
             /// </summary>
             internal virtual void Draw(SpriteBatch spriteBatch)
             {
-                Vector2 vector;
+                Vector2 transformation;
                 if (gameMode == GameMode.campaign)
                 {
-                    vector = heroCenter - heroPosition;
+                    transformation = heroCenter - heroPosition;
                 }
                 else if (activeControllers.Count == 1)
                 {
-                    vector = heroCenter - heroPositions[(int)activeControllers[0]];
+                    transformation = heroCenter - heroPositions[(int)activeControllers[0]];
                 }
                 else
                 {
-                    vector = heroCenter - cameraPosition;
+                    transformation = heroCenter - cameraPosition;
                 }
-                Rectangle rectangle = new Rectangle((int)(this.position.X + vector.X), (int)(this.position.Y + vector.Y), width, width);
+                Rectangle drawerRectangle = new Rectangle((int)(this.position.X + transformation.X), (int)(this.position.Y + transformation.Y), width, width);
                 // Drawn when the box only partly overlaps the screen, but inScreen is set only
                 // when it lies fully inside.
-                if (rectangle.Intersects(screenRectangle))
+                if (drawerRectangle.Intersects(screenRectangle))
                 {
-                    spriteBatch.Draw(currentTexture, rectangle, Color.White);
+                    spriteBatch.Draw(currentTexture, drawerRectangle, Color.White);
                 }
-                if (screenRectangle.Contains(rectangle))
+                if (screenRectangle.Contains(drawerRectangle))
                 {
                     inScreen = true;
                 }
@@ -342,10 +341,10 @@ namespace ArchRobo
             /// </summary>
             internal virtual bool CheckHeroCollision(Rectangle heroRectangle)
             {
-                Rectangle rectangle = new Rectangle((int)this.position.X, (int)this.position.Y, width, width);
-                if (rectangle.Intersects(heroRectangle))
+                Rectangle roboRectangle = new Rectangle((int)this.position.X, (int)this.position.Y, width, width);
+                if (roboRectangle.Intersects(heroRectangle))
                 {
-                    Vector2 vector = this.position - heroPosition;
+                    Vector2 offset = this.position - heroPosition;
                     for (int i = 0; i < width; i++)
                     {
                         for (int j = 0; j < width; j++)
@@ -353,17 +352,17 @@ namespace ArchRobo
                             // i walks rows and j columns of the 64 box. Adding the offset to the
                             // hero gives the matching hero pixel. Pixels off the hero sprite are
                             // skipped.
-                            int num = (int)(i + vector.Y);
-                            int num2 = (int)(j + vector.X);
-                            if (num < 0 || num >= hero1A.Height || num2 < 0 || num2 >= hero1A.Width)
+                            int heroRow = (int)(i + offset.Y);
+                            int heroColumn = (int)(j + offset.X);
+                            if (heroRow < 0 || heroRow >= hero1A.Height || heroColumn < 0 || heroColumn >= hero1A.Width)
                             {
                                 continue;
                             }
                             // Maps the 64-unit box onto the collision texture of any size by
                             // integer scaling: first the row, then the column.
-                            Color color = this.collisionColor[i * this.collisionTexture.Height / width * this.collisionTexture.Width + j * this.collisionTexture.Width / width];
-                            Color color2 = Game1.heroColor[num * hero1A.Width + num2];
-                            if (color.A != 0 && color2.A != 0)
+                            Color roboPixel = this.collisionColor[i * this.collisionTexture.Height / width * this.collisionTexture.Width + j * this.collisionTexture.Width / width];
+                            Color heroPixel = Game1.heroColor[heroRow * hero1A.Width + heroColumn];
+                            if (roboPixel.A != 0 && heroPixel.A != 0)
                             {
                                 return true;
                             }
@@ -374,23 +373,23 @@ namespace ArchRobo
             }
             internal virtual bool CheckHeroCollisionSurvival(Rectangle heroRectangle, int player)
             {
-                Rectangle rectangle = new Rectangle((int)this.position.X, (int)this.position.Y, width, width);
-                if (rectangle.Intersects(heroRectangle))
+                Rectangle roboRectangle = new Rectangle((int)this.position.X, (int)this.position.Y, width, width);
+                if (roboRectangle.Intersects(heroRectangle))
                 {
-                    Vector2 vector = this.position - heroPositions[player];
+                    Vector2 offset = this.position - heroPositions[player];
                     for (int i = 0; i < width; i++)
                     {
                         for (int j = 0; j < width; j++)
                         {
-                            int num = (int)(i + vector.Y);
-                            int num2 = (int)(j + vector.X);
-                            if (num < 0 || num >= hero1A.Height || num2 < 0 || num2 >= hero1A.Width)
+                            int heroRow = (int)(i + offset.Y);
+                            int heroColumn = (int)(j + offset.X);
+                            if (heroRow < 0 || heroRow >= hero1A.Height || heroColumn < 0 || heroColumn >= hero1A.Width)
                             {
                                 continue;
                             }
-                            Color color = this.collisionColor[i * this.collisionTexture.Height / width * this.collisionTexture.Width + j * this.collisionTexture.Width / width];
-                            Color color2 = Game1.heroColor[num * hero1A.Width + num2];
-                            if (color.A != 0 && color2.A != 0)
+                            Color roboPixel = this.collisionColor[i * this.collisionTexture.Height / width * this.collisionTexture.Width + j * this.collisionTexture.Width / width];
+                            Color heroPixel = Game1.heroColor[heroRow * hero1A.Width + heroColumn];
+                            if (roboPixel.A != 0 && heroPixel.A != 0)
                             {
                                 return true;
                             }
@@ -405,7 +404,7 @@ namespace ArchRobo
             /// </summary>
             internal virtual void Update(GameTime gameTime)
             {
-                float num = gameTime.ElapsedGameTime.Milliseconds / 1000f;
+                float elapsed = gameTime.ElapsedGameTime.Milliseconds / 1000f;
                 if (this.switchCounter < switchTime)
                 {
                     this.currentTexture = this.texture1;
@@ -422,7 +421,7 @@ namespace ArchRobo
                 {
                     this.currentTexture = this.texture2;
                 }
-                this.switchCounter += num;
+                this.switchCounter += elapsed;
                 // The counter is reset to zero rather than wrapped, so any time past the cycle end
                 // is dropped.
                 if (this.switchCounter >= 4f * switchTime)
@@ -437,13 +436,13 @@ namespace ArchRobo
             /// </summary>
             protected bool CheckCollision(Rectangle tempHeroRectangle)
             {
-                int num = tempHeroRectangle.Y / BRICKWIDTH;
-                int num2 = tempHeroRectangle.X / BRICKWIDTH;
-                int num3 = tempHeroRectangle.Width / BRICKWIDTH + 1;
-                int num4 = tempHeroRectangle.Height / BRICKWIDTH + 1;
-                for (int i = num; i <= num + num4; i++)
+                int topRow = tempHeroRectangle.Y / BRICKWIDTH;
+                int leftColumn = tempHeroRectangle.X / BRICKWIDTH;
+                int columns = tempHeroRectangle.Width / BRICKWIDTH + 1;
+                int rows = tempHeroRectangle.Height / BRICKWIDTH + 1;
+                for (int i = topRow; i <= topRow + rows; i++)
                 {
-                    for (int j = num2; j <= num2 + num3; j++)
+                    for (int j = leftColumn; j <= leftColumn + columns; j++)
                     {
                         if (j >= 0 && j < levelWidth)
                         {
@@ -455,16 +454,16 @@ namespace ArchRobo
                                     // doors. Otherwise it is passed through.
                                     if (theLevel[i, j] == '7')
                                     {
-                                        bool flag = false;
-                                        foreach (Game1.Door current in doors)
+                                        bool doorFound = false;
+                                        foreach (Game1.Door door in doors)
                                         {
-                                            if (current.x == j && current.y == i)
+                                            if (door.x == j && door.y == i)
                                             {
-                                                flag = true;
+                                                doorFound = true;
                                                 break;
                                             }
                                         }
-                                        if (!flag)
+                                        if (!doorFound)
                                         {
                                             continue;
                                         }
@@ -487,10 +486,10 @@ namespace ArchRobo
             /// </summary>
             internal bool CheckWeaponCollision(Vector2 weaponPosition)
             {
-                Vector2 vector = weaponPosition - this.position;
-                Rectangle rectangle = new Rectangle((int)weaponPosition.X, (int)weaponPosition.Y, WEAPONWIDTH, WEAPONWIDTH);
-                Rectangle rectangle2 = new Rectangle((int)this.position.X, (int)this.position.Y, width, width);
-                if (!rectangle.Intersects(rectangle2))
+                Vector2 offset = weaponPosition - this.position;
+                Rectangle weaponRectangle = new Rectangle((int)weaponPosition.X, (int)weaponPosition.Y, WEAPONWIDTH, WEAPONWIDTH);
+                Rectangle roboRectangle = new Rectangle((int)this.position.X, (int)this.position.Y, width, width);
+                if (!weaponRectangle.Intersects(roboRectangle))
                 {
                     return false;
                 }
@@ -498,16 +497,16 @@ namespace ArchRobo
                 {
                     for (int j = 0; j < WEAPONWIDTH; j++)
                     {
-                        int num = i + (int)vector.X;
-                        int num2 = j + (int)vector.Y;
-                        if (num < 0 || num >= width || num2 < 0 || num2 >= width)
+                        int roboX = i + (int)offset.X;
+                        int roboY = j + (int)offset.Y;
+                        if (roboX < 0 || roboX >= width || roboY < 0 || roboY >= width)
                         {
                             continue;
                         }
-                        int num3 = num * this.collisionTexture.Width / width;
-                        int num4 = num2 * this.collisionTexture.Height / width;
-                        Color color = this.collisionColor[num4 * this.collisionTexture.Width + num3];
-                        if (color.A != 0)
+                        int textureX = roboX * this.collisionTexture.Width / width;
+                        int textureY = roboY * this.collisionTexture.Height / width;
+                        Color pixel = this.collisionColor[textureY * this.collisionTexture.Width + textureX];
+                        if (pixel.A != 0)
                         {
                             return true;
                         }
@@ -517,17 +516,17 @@ namespace ArchRobo
             }
             internal bool CheckBombHit()
             {
-                float num = Game1.maxRadius * Game1.bombIndex / Game1.bombTime;
-                Vector2 value = heroPosition + new Vector2(hero1A.Width / 2f, hero1A.Height / 2f);
-                Vector2 value2 = this.position + new Vector2(width / 2f, width / 2f);
-                return Vector2.Distance(value, value2) > num - 45.255f && Vector2.Distance(value, value2) < num + 45.255f;
+                float radius = Game1.maxRadius * Game1.bombIndex / Game1.bombTime;
+                Vector2 ringCenter = heroPosition + new Vector2(hero1A.Width / 2f, hero1A.Height / 2f);
+                Vector2 roboCenter = this.position + new Vector2(width / 2f, width / 2f);
+                return Vector2.Distance(ringCenter, roboCenter) > radius - 45.255f && Vector2.Distance(ringCenter, roboCenter) < radius + 45.255f;
             }
             internal bool CheckJuggernautHit()
             {
-                float num = 64f;
-                Vector2 value = heroPosition + new Vector2(hero1A.Width / 2f, hero1A.Height / 2f);
-                Vector2 value2 = this.position + new Vector2(width / 2f, width / 2f);
-                return Vector2.Distance(value, value2) > num - 45.255f && Vector2.Distance(value, value2) < num + 45.255f;
+                float radius = 64f;
+                Vector2 ringCenter = heroPosition + new Vector2(hero1A.Width / 2f, hero1A.Height / 2f);
+                Vector2 roboCenter = this.position + new Vector2(width / 2f, width / 2f);
+                return Vector2.Distance(ringCenter, roboCenter) > radius - 45.255f && Vector2.Distance(ringCenter, roboCenter) < radius + 45.255f;
             }
             internal bool CheckMineHit()
             {
@@ -535,14 +534,14 @@ namespace ArchRobo
                 {
                     while (enumerator.MoveNext())
                     {
-                        Game1.Mine current = enumerator.Current;
+                        Game1.Mine mine = enumerator.Current;
                         // Only mines with mineDone set can hit. The mine centre is taken as
                         // position plus 45 on both axes.
-                        if (current.mineDone)
+                        if (mine.mineDone)
                         {
-                            Vector2 value = new Vector2(45f, 45f) + current.position;
-                            Vector2 value2 = new Vector2(width / 2f, width / 2f) + this.position;
-                            if (Vector2.Distance(value, value2) < MINERADIUS)
+                            Vector2 mineCenter = new Vector2(45f, 45f) + mine.position;
+                            Vector2 roboCenter = new Vector2(width / 2f, width / 2f) + this.position;
+                            if (Vector2.Distance(mineCenter, roboCenter) < MINERADIUS)
                             {
                                 return true;
                             }
@@ -553,17 +552,17 @@ namespace ArchRobo
             }
             internal bool CheckBombHitSurvival(int player)
             {
-                float num = Game1.maxRadius * Game1.bombIndexes[player] / Game1.bombTime;
-                Vector2 value = heroPositions[player] + new Vector2(Game1.hero1A.Width / 2f, Game1.hero1A.Height / 2f);
-                Vector2 value2 = this.position + new Vector2(width / 2f, width / 2f);
-                return Vector2.Distance(value, value2) > num - 45.255f && Vector2.Distance(value, value2) < num + 45.255f;
+                float radius = Game1.maxRadius * Game1.bombIndexes[player] / Game1.bombTime;
+                Vector2 ringCenter = heroPositions[player] + new Vector2(Game1.hero1A.Width / 2f, Game1.hero1A.Height / 2f);
+                Vector2 roboCenter = this.position + new Vector2(width / 2f, width / 2f);
+                return Vector2.Distance(ringCenter, roboCenter) > radius - 45.255f && Vector2.Distance(ringCenter, roboCenter) < radius + 45.255f;
             }
             internal bool CheckJuggernautHitSurvival(int player)
             {
-                float num = 64f;
-                Vector2 value = heroPositions[player] + new Vector2(Game1.hero1A.Width / 2f, Game1.hero1A.Height / 2f);
-                Vector2 value2 = this.position + new Vector2(width / 2f, width / 2f);
-                return Vector2.Distance(value, value2) > num - 45.255f && Vector2.Distance(value, value2) < num + 45.255f;
+                float radius = 64f;
+                Vector2 ringCenter = heroPositions[player] + new Vector2(Game1.hero1A.Width / 2f, Game1.hero1A.Height / 2f);
+                Vector2 roboCenter = this.position + new Vector2(width / 2f, width / 2f);
+                return Vector2.Distance(ringCenter, roboCenter) > radius - 45.255f && Vector2.Distance(ringCenter, roboCenter) < radius + 45.255f;
             }
         }
 
@@ -579,42 +578,42 @@ namespace ArchRobo
             private float angle;
             internal override void Draw(SpriteBatch spriteBatch)
             {
-                Vector2 vector;
+                Vector2 transformation;
                 if (gameMode == GameMode.campaign)
                 {
-                    vector = heroCenter - heroPosition;
+                    transformation = heroCenter - heroPosition;
                 }
                 else if (activeControllers.Count == 1)
                 {
-                    vector = heroCenter - heroPositions[(int)activeControllers[0]];
+                    transformation = heroCenter - heroPositions[(int)activeControllers[0]];
                 }
                 else
                 {
-                    vector = heroCenter - cameraPosition;
+                    transformation = heroCenter - cameraPosition;
                 }
-                Rectangle rectangle = new Rectangle((int)(this.position.X + vector.X), (int)(this.position.Y + vector.Y), EnemyRobo.width, EnemyRobo.width);
-                if (rectangle.Intersects(screenRectangle))
+                Rectangle drawerRectangle = new Rectangle((int)(this.position.X + transformation.X), (int)(this.position.Y + transformation.Y), EnemyRobo.width, EnemyRobo.width);
+                if (drawerRectangle.Intersects(screenRectangle))
                 {
                     // The tint is chosen by comparing roboSpeed with the values the constructor
                     // assigns. New speed tiers fall through to Yellow unless they are added here.
                     if (this.roboSpeed == 200)
                     {
-                        spriteBatch.Draw(this.currentTexture, rectangle, Color.White);
+                        spriteBatch.Draw(this.currentTexture, drawerRectangle, Color.White);
                     }
                     else if (this.roboSpeed == 400)
                     {
-                        spriteBatch.Draw(this.currentTexture, rectangle, Color.Cyan);
+                        spriteBatch.Draw(this.currentTexture, drawerRectangle, Color.Cyan);
                     }
                     else if (this.roboSpeed == 500)
                     {
-                        spriteBatch.Draw(this.currentTexture, rectangle, Color.PaleGreen);
+                        spriteBatch.Draw(this.currentTexture, drawerRectangle, Color.PaleGreen);
                     }
                     else
                     {
-                        spriteBatch.Draw(this.currentTexture, rectangle, Color.Yellow);
+                        spriteBatch.Draw(this.currentTexture, drawerRectangle, Color.Yellow);
                     }
                 }
-                if (screenRectangle.Contains(rectangle))
+                if (screenRectangle.Contains(drawerRectangle))
                 {
                     inScreen = true;
                 }
