@@ -374,45 +374,45 @@ namespace ArchRobo
             // Eight sample points are tested against the target's box: the forward tip, ±90° and
             // ±45° at full shield width, the shield position itself, and ±90° at half width.
             // Contact between sample points is not detected.
-            Vector2 position6 = shieldPositions[player1] + spikedShield.Width * new Vector2((float)Math
+            Vector2 tip = shieldPositions[player1] + spikedShield.Width * new Vector2((float)Math
                 .Cos(targettingAngles[player1]), (float)Math.Sin(targettingAngles[player1]));
             // Coordinates are truncated to int before the containment test, so points on a box
             // edge can fall either way.
-            Point point6 = new Point((int)position6.X, (int)position6.Y);
-            if (hero.Contains(point6))
+            Point tipPoint = new Point((int)tip.X, (int)tip.Y);
+            if (hero.Contains(tipPoint))
                 return true;
-            Vector2 position5 = shieldPositions[player1] + spikedShield.Width * new Vector2((float)Math
+            Vector2 side1 = shieldPositions[player1] + spikedShield.Width * new Vector2((float)Math
                 .Cos(targettingAngles[player1] + Math.PI / 2.0), (float)Math.Sin(targettingAngles[player1] + Math.PI / 2.0));
-            Point point5 = new Point((int)position5.X, (int)position5.Y);
-            if (hero.Contains(point5))
+            Point side1Point = new Point((int)side1.X, (int)side1.Y);
+            if (hero.Contains(side1Point))
                 return true;
-            Vector2 position4 = shieldPositions[player1] + spikedShield.Width * new Vector2((float)Math
+            Vector2 side2 = shieldPositions[player1] + spikedShield.Width * new Vector2((float)Math
                 .Cos(targettingAngles[player1] - Math.PI / 2.0), (float)Math.Sin(targettingAngles[player1] - Math.PI / 2.0));
-            Point point4 = new Point((int)position4.X, (int)position4.Y);
-            if (hero.Contains(point4))
+            Point side2Point = new Point((int)side2.X, (int)side2.Y);
+            if (hero.Contains(side2Point))
                 return true;
-            Vector2 position3 = shieldPositions[player1] + spikedShield.Width * new Vector2((float)Math
+            Vector2 diagonal1 = shieldPositions[player1] + spikedShield.Width * new Vector2((float)Math
                 .Cos(targettingAngles[player1] + Math.PI / 4.0), (float)Math.Sin(targettingAngles[player1] + Math.PI / 4.0));
-            Point point3 = new Point((int)position3.X, (int)position3.Y);
-            if (hero.Contains(point3))
+            Point diagonal1Point = new Point((int)diagonal1.X, (int)diagonal1.Y);
+            if (hero.Contains(diagonal1Point))
                 return true;
-            Vector2 position2 = shieldPositions[player1] + spikedShield.Width * new Vector2((float)Math
+            Vector2 diagonal2 = shieldPositions[player1] + spikedShield.Width * new Vector2((float)Math
                 .Cos(targettingAngles[player1] - Math.PI / 4.0), (float)Math.Sin(targettingAngles[player1] - Math.PI / 4.0));
-            Point point2 = new Point((int)position2.X, (int)position2.Y);
-            if (hero.Contains(point2))
+            Point diagonal2Point = new Point((int)diagonal2.X, (int)diagonal2.Y);
+            if (hero.Contains(diagonal2Point))
                 return true;
-            Point point1 = new Point((int)shieldPositions[player1].X, (int)shieldPositions[player1].Y);
-            if (hero.Contains(point1))
+            Point centerPoint = new Point((int)shieldPositions[player1].X, (int)shieldPositions[player1].Y);
+            if (hero.Contains(centerPoint))
                 return true;
-            Vector2 position7 = shieldPositions[player1] + spikedShield.Width / 2f * new Vector2((float)Math
+            Vector2 halfSide1 = shieldPositions[player1] + spikedShield.Width / 2f * new Vector2((float)Math
                 .Cos(targettingAngles[player1] + Math.PI / 2.0), (float)Math.Sin(targettingAngles[player1] + Math.PI / 2.0));
-            Point point7 = new Point((int)position7.X, (int)position7.Y);
-            if (hero.Contains(point7))
+            Point halfSide1Point = new Point((int)halfSide1.X, (int)halfSide1.Y);
+            if (hero.Contains(halfSide1Point))
                 return true;
-            Vector2 position1 = shieldPositions[player1] + spikedShield.Width / 2f * new Vector2((float)Math
+            Vector2 halfSide2 = shieldPositions[player1] + spikedShield.Width / 2f * new Vector2((float)Math
                 .Cos(targettingAngles[player1] - Math.PI / 2.0), (float)Math.Sin(targettingAngles[player1] - Math.PI / 2.0));
-            Point point1a = new Point((int)position1.X, (int)position1.Y);
-            if (hero.Contains(point1a))
+            Point halfSide2Point = new Point((int)halfSide2.X, (int)halfSide2.Y);
+            if (hero.Contains(halfSide2Point))
                 return true;
             return false;
         }
@@ -533,14 +533,14 @@ namespace ArchRobo
                         continue;
                     // No alpha test here: every pixel of the hero's bounding box can be hit by the
                     // ring edge, unlike the player bomb check.
-                    for (int index1 = 0; index1 < hero1A.Width; ++index1)
+                    for (int x = 0; x < hero1A.Width; ++x)
                     {
-                        for (int index2 = 0; index2 < hero1A.Height; ++index2)
+                        for (int y = 0; y < hero1A.Height; ++y)
                         {
-                            Vector2 vector2 = heroPositions[player] + new Vector2((float)index1, (float)index2);
+                            Vector2 pixel = heroPositions[player] + new Vector2(x, y);
                             // Again only the 4-wide edge band (radius ± 2) kills. A hero wholly
                             // inside the ring is unharmed.
-                            if (Vector2.Distance(vector2, position) < radius + 2f && Vector2.Distance(vector2,
+                            if (Vector2.Distance(pixel, position) < radius + 2f && Vector2.Distance(pixel,
                                 position) > radius - 2f)
                             {
                                 --liveses[player];
