@@ -72,7 +72,7 @@ namespace ArchRobo
             {
                 spriteBatch.DrawString(spFont2, "You did not find all the powerups!", new Vector2(320, 360), red);
             }
-            spriteBatch.DrawString(spFont2, "Try to improve your score by replaying \nprevious levels. To play any of the \nlevels, go to Options, then Load Level.", new Vector2(320, 432.00003f), whiteBack);
+            spriteBatch.DrawString(spFont2, "Try to improve your score by replaying \nprevious levels. To play any of the \nlevels, go to Options, then Load Level.", new Vector2(320, 432), whiteBack);
             // This matches Menu2, where Music unlocks and Summary appears once Game1.maxLevel
             // exceeds Game1.totalLevels.
             spriteBatch.DrawString(spFont2, "You've unlocked 'Music' \nin Options.", new Vector2(320, 576), green);

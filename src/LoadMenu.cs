@@ -306,8 +306,7 @@ namespace ArchRobo
             spriteBatch.DrawString(spFont2, no1, new Vector2(281.6f, 252), color1);
             spriteBatch.DrawString(spFont2, no2, new Vector2(281.6f, 324), color2);
             spriteBatch.DrawString(spFont2, no3, new Vector2(281.6f, 396), color3);
-            // Rows sit 72 pixels apart starting at 180, so row 4 is 180 + 4*72 = 468.
-            spriteBatch.DrawString(spFont2, no4, new Vector2(281.6f, 467.99997f), color4);
+            spriteBatch.DrawString(spFont2, no4, new Vector2(281.6f, 468), color4);
             spriteBatch.DrawString(spFont2, no5, new Vector2(281.6f, 540), color5);
 
 

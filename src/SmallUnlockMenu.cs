@@ -82,7 +82,7 @@ namespace ArchRobo
             }
             spriteBatch.DrawString(spFont2, "Trial Over! Unlock \nfull game to continue.", new Vector2(448, 288), new Color(118, 170, 62));
             spriteBatch.DrawString(spFont, text1, new Vector2(448, 396), c1);
-            spriteBatch.DrawString(spFont, text2, new Vector2(448, 467.99997f), c2);
+            spriteBatch.DrawString(spFont, text2, new Vector2(448, 468), c2);
 
             spriteBatch.End();
 
