@@ -1,5 +1,3 @@
-#define WINDOWS
-
 using System;
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
