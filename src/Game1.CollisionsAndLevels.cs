@@ -438,8 +438,8 @@ namespace ArchRobo
       //method to generate a random level
     private void RandomLevel(int theLevelWidth, int theLevelHeight, bool survival)
       {
-	    //the number of levels open to an individual player
-	    int numLevels = 0;
+	    //the number of empty blocks that bricks may fill
+	    int numEmptyBlocks = 0;
 
       	//WE WILL BASE THE RANDOM LEVEL ON THE FOLLOWING
       	//1. The level will be theLevelWidth * theLevelHeight large
@@ -491,7 +491,7 @@ namespace ArchRobo
 	theLevel[levelHeight / 2 - 1, levelWidth / 2 - 1] = levelHero;
             //There are a total of (levelHeight - 2) * (levelWidth - 2) - 4 empty possible blocks 
             //for bricks to fill a random level
-	numLevels = (levelHeight - 2) * (levelWidth - 2) - 4;
+	numEmptyBlocks = (levelHeight - 2) * (levelWidth - 2) - 4;
       	  }
       //the survival mode is different from normal random levels
       	else
@@ -544,14 +544,14 @@ namespace ArchRobo
 	      theLevel[levelHeight / 2 - 1, levelWidth / 2 + 1] = levelHero;
             //There are a total of (levelHeight - 2) * (levelWidth - 2) - 25 empty possible blocks 
             //for bricks to fill a random level, the 5x5 block of heroes, bricks and their ring aside
-              numLevels = (levelHeight - 2) * (levelWidth - 2) - 25;
+              numEmptyBlocks = (levelHeight - 2) * (levelWidth - 2) - 25;
               }
       	//the total number of bricks to place in the level
-      	int numBricks = (int) (.07f * numLevels);
+      	int numBricks = (int) (.07f * numEmptyBlocks);
 
       int numBricksSoFar = 0;  
       // A single sweep can end short of numBricks, because the draw below shrinks only as bricks
-      // are placed, and outside survival the hero ring still counts in numLevels. The outer loop
+      // are placed, and outside survival the hero ring still counts in numEmptyBlocks. The outer loop
       // repeats the sweep until the count is met.
       while (numBricksSoFar < numBricks)
         {
@@ -578,10 +578,10 @@ namespace ArchRobo
 			    }
 
       	//this is used to determine if we should place a brick here
-      	  int num = rand.Next(numLevels - numBricksSoFar);
+      	  int num = rand.Next(numEmptyBlocks - numBricksSoFar);
 			// Reservoir-style draw: a brick goes here with chance (bricks still needed) / (cells
 			// still unfilled), so the sweep spreads numBricks over the grid. Once numBricksSoFar
-			// reaches numLevels the bound is zero and rand.Next(0) returns 0, which is not below
+			// reaches numEmptyBlocks the bound is zero and rand.Next(0) returns 0, which is not below
 			// zero remaining, so nothing more is placed.
 			if (num < numBricks - numBricksSoFar)
 			    {

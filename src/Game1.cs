@@ -410,21 +410,21 @@ public partial class Game1 : DrawableGameComponent {
                 int count = 0;
                 int randomX;
                 int randomY;
-                bool superOK;
+                bool spawnOK;
 
                 do
                 {
                     // Every try counts toward the limit of 25, also one that a wall tile or a
                     // nearby hero turns down, so a crowded level cannot keep this loop going.
                     count++;
-                    superOK = true;
+                    spawnOK = true;
                     randomY = rand.Next(levelHeight);
                     randomX = rand.Next(levelWidth);
                     if (theLevel[randomY, randomX] == 'C'
                         || theLevel[randomY, randomX] == 'V'
                         || theLevel[randomY, randomX] == 'H')
                     {
-                        superOK = false;
+                        spawnOK = false;
                         continue;
                     }
 
@@ -437,11 +437,11 @@ public partial class Game1 : DrawableGameComponent {
                         // heroPositions is indexed by the controller's PlayerIndex value, 0 to 3.
                         if (Vector2.Distance(heroPositions[((int)c)], spawnPosition) < 300)
                         {
-                            superOK = false;
+                            spawnOK = false;
                             break;
                         }
                     }
-                    if (!superOK)
+                    if (!spawnOK)
                     {
                         continue;
                     }
@@ -454,20 +454,20 @@ public partial class Game1 : DrawableGameComponent {
                         {
                             if (Vector2.Distance(robo.position, spawnPosition) < roboDiagonal)
                             {
-                                superOK = false;
+                                spawnOK = false;
                                 break;
                             }
                         }
-                        if (!superOK)
+                        if (!spawnOK)
                         {
                             break;
                         }
                     }
-                } while (!superOK && count < 25);
+                } while (!spawnOK && count < 25);
 
                 // After 25 counted failures nothing is placed, and the next try waits for the
                 // timer to wrap again.
-                if (superOK)
+                if (spawnOK)
                 {
                     Spawn anotherSpawn;
                     anotherSpawn = new Spawn(spawnPosition);
