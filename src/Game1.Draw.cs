@@ -181,7 +181,7 @@ namespace ArchRobo
             //Draw lasers and daggers
             if (gameMode == GameMode.campaign)
             {
-                if (gameState != GameState.credits)
+                if (gameState != GameState.fadingOut)
                 {
                     if (powerUps[currentPower] == PowerUps.laser && laserPointer)
                         DrawLaser();
@@ -465,7 +465,7 @@ namespace ArchRobo
             }
 
             //Draw death animation for multiplayer
-            if (gameState == GameState.playing || gameState == GameState.superUsed)
+            if (gameState == GameState.playing || gameState == GameState.backToMain)
             {
                 if (gameMode == GameMode.campaign)
                 {
@@ -565,7 +565,7 @@ namespace ArchRobo
             foreach (Boss3 boss3 in bosses3)
                 boss3.Draw(spriteBatch);
 
-            if (gameState == GameState.heroDied)
+            if (gameState == GameState.dying)
             {
                 heroExplosion.Draw(spriteBatch);
             }
@@ -586,7 +586,7 @@ namespace ArchRobo
             // A single remaining enemy is treated as the boss fight, and the boss health bar is
             // drawn. maxBossLife must be non-zero. If bossLife is an integer type, the 1 -
             // bossLife/maxBossLife term truncates.
-            if (totalEnemies == 1 && gameMode == GameMode.campaign && gameState != GameState.credits)
+            if (totalEnemies == 1 && gameMode == GameMode.campaign && gameState != GameState.fadingOut)
             {
                 spriteBatch.Draw(greenTexture,
                           new Rectangle(960, 144,
@@ -610,7 +610,7 @@ namespace ArchRobo
 
             int robosLeft = totalRobos();
             
-            if (gameMode == GameMode.campaign && gameState != GameState.credits)
+            if (gameMode == GameMode.campaign && gameState != GameState.fadingOut)
             {
                 // One small hero icon per remaining life, spaced 40 px apart.
                 if (lives > 0)
@@ -745,7 +745,7 @@ namespace ArchRobo
             //Score for Campaign Mode is broadcast starting here
             if (gameMode != GameMode.battle)
             {
-                if (gameMode == GameMode.campaign && gameState != GameState.credits)
+                if (gameMode == GameMode.campaign && gameState != GameState.fadingOut)
                 {
                     spriteBatch.DrawString(inGameFont2, "Score: ",
                             new Vector2(925,
@@ -958,12 +958,12 @@ namespace ArchRobo
                 }
             }
 
-            if (gameState == GameState.transition || gameState == GameState.transition2)
+            if (gameState == GameState.transition || gameState == GameState.transitionComplete)
             {
                 // transitionIndex is used as a 0..1 fraction. The black wipe covers that fraction
-                // of the 1280-wide screen and shrinks back during transition2.
+                // of the 1280-wide screen and shrinks back during transitionComplete.
                 float length = transitionIndex / 1f;
-                if (gameState == GameState.transition2)
+                if (gameState == GameState.transitionComplete)
                 {
                     length = 1 - length;
                 }
@@ -972,7 +972,7 @@ namespace ArchRobo
                     Color.White);
             }
 
-            if (bombIndex > 0 && gameState != GameState.transition2 &&
+            if (bombIndex > 0 && gameState != GameState.transitionComplete &&
                 gameState != GameState.transition)
             {
                 // The bomb ring grows linearly with the bomb timer, reaching maxRadius when
@@ -987,7 +987,7 @@ namespace ArchRobo
 
             }
 
-            if (shieldIndex > 0 && gameState != GameState.transition2 &&
+            if (shieldIndex > 0 && gameState != GameState.transitionComplete &&
                 gameState != GameState.transition)
             {
                 Vector2 circleCenter = heroCenter + new Vector2(hero1A.Width / 2f - shieldRadius,
@@ -1038,7 +1038,7 @@ namespace ArchRobo
 
             // The credits image shows from 1/8 to 5/8 of fadeOutTime. It fades in during 1/8..2/8,
             // holds fully opaque, then fades out during 4/8..5/8.
-            if (gameState == GameState.credits &&
+            if (gameState == GameState.fadingOut &&
                 (fadeOutIndex >= fadeOutTime / 8f) && (fadeOutIndex < 5 * fadeOutTime / 8f))
             {
                 Color fadeColor = Color.White;

@@ -88,7 +88,7 @@ namespace ArchRobo
                         }
                     }
                 }
-                else if (gameState == GameState.inGame && !immune)
+                else if (gameState == GameState.playing && !immune)
                 {
                     if (this.position.X == heroPosition.X)
                     {

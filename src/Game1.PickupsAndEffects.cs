@@ -934,20 +934,13 @@ namespace ArchRobo
         /// </summary>
         internal static class GameState
         {
-            internal const int play = (int)GameStates.normal;
             internal const int playing = (int)GameStates.normal;
-            internal const int inGame = (int)GameStates.normal;
             internal const int paused = (int)GameStates.paused;
             internal const int dying = (int)GameStates.dead;
-            internal const int heroDied = (int)GameStates.dead;
             internal const int gameOver = (int)GameStates.finished;
-            internal const int transitioningToSandy = (int)GameStates.transitionStart;
             internal const int transition = (int)GameStates.transitionStart;
             internal const int transitionComplete = (int)GameStates.transitionFinish;
-            internal const int transition2 = (int)GameStates.transitionFinish;
             internal const int backToMain = (int)GameStates.reset;
-            internal const int superUsed = (int)GameStates.reset;
-            internal const int credits = (int)GameStates.fadeOut;
             internal const int fadingOut = (int)GameStates.fadeOut;
         }
 

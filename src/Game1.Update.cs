@@ -82,7 +82,7 @@ namespace ArchRobo
                     // A disconnected pad or a pending game message also pauses. startFlag blocks
                     // the pause from firing again until Start is released on all pads.
                     if ((!checkPause.IsConnected || (checkPause.Buttons.Start == ButtonState.Pressed || gameMessage))
-                        && !startFlag && gameState == GameState.play)
+                        && !startFlag && gameState == GameState.playing)
                     {
                         // Components[1] is assumed to be the SmallMenu. Disabling this component
                         // hands input to the menu.
@@ -143,7 +143,7 @@ namespace ArchRobo
 
 
                     // Losing any active controller mid-play pauses the game for everyone.
-                    if (!stateActive.IsConnected && !startFlag && gameState == GameState.play)
+                    if (!stateActive.IsConnected && !startFlag && gameState == GameState.playing)
                     {
                         SmallMenu menu = (SmallMenu)Game.Components[1];
 
@@ -166,7 +166,7 @@ namespace ArchRobo
 
                 // Hero animation, timers and entities keep running while dying or returning to the
                 // start, not only during play.
-                if (gameState == GameState.play || gameState == GameState.dying
+                if (gameState == GameState.playing || gameState == GameState.dying
                     || gameState == GameState.backToMain)
                 {
 
@@ -334,7 +334,7 @@ namespace ArchRobo
 
 
                     // identify gameState functions
-                    if (gameState == GameState.play)
+                    if (gameState == GameState.playing)
                     {
                         // The intro message shows only at the very start of a fresh campaign,
                         // before any level is unlocked past the first.
@@ -822,7 +822,7 @@ namespace ArchRobo
 
                         // Collisions are skipped while the hero is immune. During juggernaut use a
                         // different collision check applies.
-                        if (gameState == GameState.play && !immune)
+                        if (gameState == GameState.playing && !immune)
 
                         {
 
@@ -876,7 +876,7 @@ namespace ArchRobo
 
                     else
                     {
-                        if (gameState == GameState.play)
+                        if (gameState == GameState.playing)
                         {
                             foreach (PlayerIndex i in activeControllers)
                             {
@@ -976,7 +976,7 @@ namespace ArchRobo
 
 
 
-                    if (gameState == GameState.play && gameMode == GameMode.campaign)
+                    if (gameState == GameState.playing && gameMode == GameMode.campaign)
 
                     {
 
@@ -1062,7 +1062,7 @@ namespace ArchRobo
                                 {
 
 
-                                    gameState = GameState.transitioningToSandy;
+                                    gameState = GameState.transition;
 
                                     transitionIndex = 0.0f;
                                 }
@@ -1073,7 +1073,7 @@ namespace ArchRobo
                     }
 
                 }
-                else if (gameState == GameState.transitioningToSandy)
+                else if (gameState == GameState.transition)
                 {
                     if (transitionIndex < 1)
                         transitionIndex += timeJustPassed;
@@ -1123,7 +1123,7 @@ namespace ArchRobo
 
                         fadeOutIndex = 0.0f;
 
-                        gameState = GameState.play;
+                        gameState = GameState.playing;
 
                         this.Enabled = false;
 
@@ -1173,7 +1173,7 @@ namespace ArchRobo
                     {
                         transitionIndex = 0.0f;
 
-                        gameState = GameState.play;
+                        gameState = GameState.playing;
                     }
                 }
                 else if (gameState == GameState.gameOver)
@@ -1202,7 +1202,7 @@ namespace ArchRobo
                     {
                         heroPosition = originalPosition;
 
-                        gameState = GameState.play;
+                        gameState = GameState.playing;
                     }
                 }
 

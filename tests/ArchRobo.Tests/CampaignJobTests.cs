@@ -161,7 +161,7 @@ namespace ArchRobo.Tests
                 Assert.Equal(3, GameRun.Peek<int>("lives"));
                 Assert.True(run.FramesUntil(() => Game1.gameState == Game1.GameState.backToMain, 300));
                 Assert.True(GameRun.Peek<bool>("immune"));
-                Assert.True(run.FramesUntil(() => Game1.gameState == Game1.GameState.play, 300));
+                Assert.True(run.FramesUntil(() => Game1.gameState == Game1.GameState.playing, 300));
                 Assert.Equal(start, GameRun.Hero);
 
                 GameRun.Poke("lives", 0);
@@ -175,7 +175,7 @@ namespace ArchRobo.Tests
                 // RETRY starts the level again with full lives.
                 run.Tap("A");
                 Assert.True(play.Enabled);
-                Assert.Equal(Game1.GameState.play, Game1.gameState);
+                Assert.Equal(Game1.GameState.playing, Game1.gameState);
                 Assert.Equal(4, GameRun.Peek<int>("lives"));
                 Assert.Equal(start, GameRun.Hero);
             }
@@ -205,7 +205,7 @@ namespace ArchRobo.Tests
                 run.Tap("A");
                 Assert.False(run.Showing<SmallMenu>());
                 Assert.True(play.Enabled);
-                Assert.Equal(Game1.GameState.play, Game1.gameState);
+                Assert.Equal(Game1.GameState.playing, Game1.gameState);
 
                 run.Tap("Start");
                 // A stick held down moves the cursor once.

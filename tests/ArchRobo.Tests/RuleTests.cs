@@ -22,7 +22,7 @@ namespace ArchRobo.Tests
                 Vector2 exit = GameRun.Peek<Vector2>("doorPosition");
                 GameRun.Poke("heroPosition", exit);
                 run.Frames(5);
-                Assert.Equal(Game1.GameState.play, Game1.gameState);
+                Assert.Equal(Game1.GameState.playing, Game1.gameState);
                 Assert.Equal(1, Game1.levelNumber);
                 Assert.False(File.Exists(run.SavePath("autosave.txt")));
 
