@@ -421,7 +421,7 @@ namespace ArchRobo
         {
             // The blast radius grows linearly with progress. For example, with maxRadius 200 and
             // bombIndexes at half of bombTime, the radius is 100.
-            float radius = (float)(maxRadius * bombIndexes[player1] / bombTime);
+            float radius = maxRadius * bombIndexes[player1] / bombTime;
             Vector2 center1 = heroPositions[player1] + new Vector2((float)hero1A.Width / 2, (float)hero1A.Height / 2);
             // Quick reject, measured from the target's top-left corner with a 90.51 margin.
             if (Vector2.Distance(center1, heroPositions[player2]) > radius + heroDiagonal)

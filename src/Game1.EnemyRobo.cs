@@ -332,7 +332,7 @@ namespace ArchRobo
                     // Minimap dot: the level is scaled into a 200x100 area with its origin at
                     // (952, 548), and only in campaign. Example: a robot halfway across the level
                     // lands at x = 1052.
-                    spriteBatch.Draw(redTexture, new Rectangle((int)(952f + this.position.X * 200f / (float)(levelWidth * BRICKWIDTH)), (int)(548f + this.position.Y * 100f / (float)(levelHeight * BRICKWIDTH)), 5, 5), color);
+                    spriteBatch.Draw(redTexture, new Rectangle((int)(952f + this.position.X * 200f / (levelWidth * BRICKWIDTH)), (int)(548f + this.position.Y * 100f / (levelHeight * BRICKWIDTH)), 5, 5), color);
                 }
             }
             /// <summary>
@@ -624,7 +624,7 @@ namespace ArchRobo
                 if (gameMode == GameMode.campaign)
                 {
                     Color color = Color.White;
-                    spriteBatch.Draw(redTexture, new Rectangle((int)(952f + position.X * 200f / (float)(levelWidth * BRICKWIDTH)), (int)(548f + position.Y * 100f / (float)(levelHeight * BRICKWIDTH)), 5, 5), color);
+                    spriteBatch.Draw(redTexture, new Rectangle((int)(952f + position.X * 200f / (levelWidth * BRICKWIDTH)), (int)(548f + position.Y * 100f / (levelHeight * BRICKWIDTH)), 5, 5), color);
                 }
             }
             /// <summary>

@@ -95,7 +95,7 @@ namespace ArchRobo
         {
             // Milliseconds is only the millisecond part of the frame time, so the elapsed value is
             // in seconds and stays below 1.
-            float elapsed = (float)gameTime.ElapsedGameTime.Milliseconds / (float)1000;
+            float elapsed = gameTime.ElapsedGameTime.Milliseconds / 1000f;
 
             GamePadState gamePadState = GamePad.GetState(player);
 
@@ -153,7 +153,7 @@ namespace ArchRobo
         /// </summary>
         private void MoveCharacters(GameTime gameTime)
         {
-            float elapsed = (float)gameTime.ElapsedGameTime.Milliseconds / (float)1000;
+            float elapsed = gameTime.ElapsedGameTime.Milliseconds / 1000f;
 
             foreach (PlayerIndex player in activeControllers)
             {

@@ -314,8 +314,8 @@ namespace ArchRobo
 
                     if (slowCheck)
                     {
-                        position.X += (float)((float)(speed * Math.Cos(angle) * seconds) / 10f);
-                        position.Y += (float)((float)(speed * Math.Sin(angle) * seconds) / 10f);
+                        position.X += (float)(speed * Math.Cos(angle) * seconds) / 10f;
+                        position.Y += (float)(speed * Math.Sin(angle) * seconds) / 10f;
                     }
                     else
                     {
@@ -493,8 +493,8 @@ namespace ArchRobo
 
                     if (slowCheck)
                     {
-                        position.X += (float)((float)(speed * Math.Cos(angle) * seconds) / 10f);
-                        position.Y += (float)((float)(speed * Math.Sin(angle) * seconds) / 10f);
+                        position.X += (float)(speed * Math.Cos(angle) * seconds) / 10f;
+                        position.Y += (float)(speed * Math.Sin(angle) * seconds) / 10f;
                     }
                     else
                     {

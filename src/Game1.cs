@@ -476,8 +476,7 @@ public partial class Game1 : DrawableGameComponent {
             }
 
             // This is the frame time in seconds, so 16 ms gives 0.016.
-            float elapsed = (((float)(gameTime.ElapsedGameTime.Milliseconds))
-                                /1000f);
+            float elapsed = gameTime.ElapsedGameTime.Milliseconds / 1000f;
             if (spawnReady)
             {
                 spawnIndex += elapsed;

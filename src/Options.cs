@@ -73,12 +73,12 @@ namespace ArchRobo
             spriteBatch.DrawString(spFont, "Sound Options", new Vector2(480, 50), Color.Silver);
             // X positions were laid out for a 1000-wide space and scaled to 1280, so 390 becomes
             // 499.2.
-            if (soundEffects) spriteBatch.DrawString(spFont2, "Sound Effects  ON", new Vector2(390 * (float)(1280f / 1000f), 180), colorSE);
-            else spriteBatch.DrawString(spFont2, "Sound Effects  OFF", new Vector2(390 * (float)(1280f / 1000f), 180), colorSE);
+            if (soundEffects) spriteBatch.DrawString(spFont2, "Sound Effects  ON", new Vector2(390 * (1280f / 1000f), 180), colorSE);
+            else spriteBatch.DrawString(spFont2, "Sound Effects  OFF", new Vector2(390 * (1280f / 1000f), 180), colorSE);
             if (music) spriteBatch.DrawString(spFont2, "Music ON", new Vector2(576, 288), colorM);
             else spriteBatch.DrawString(spFont2, "Music OFF", new Vector2(576, 288), colorM);
-            spriteBatch.DrawString(spFont2, "Effects volume: < " + effectsVolume + " >", new Vector2(380 * (float)(1280f / 1000f), 396), colorEV);
-            spriteBatch.DrawString(spFont2, "Music volume: < " + musicVolume + " >", new Vector2(390 * (float)(1280f / 1000f), 504), colorMV);
+            spriteBatch.DrawString(spFont2, "Effects volume: < " + effectsVolume + " >", new Vector2(380 * (1280f / 1000f), 396), colorEV);
+            spriteBatch.DrawString(spFont2, "Music volume: < " + musicVolume + " >", new Vector2(390 * (1280f / 1000f), 504), colorMV);
 
             // Frame-and-fill dialog: the white rectangle is 2 pixels larger on each side than the
             // black one, which leaves a white border.

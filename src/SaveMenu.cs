@@ -194,7 +194,7 @@ namespace ArchRobo
             spriteBatch.Draw(backgroundTexture, new Rectangle(0, 0, 1280, 720), Color.White);
             Color color1, color2, color3, color4, color5, colorYes, colorNo;
             // 300 in the 1000-wide layout scales to 384 pixels.
-            float textX = 300 * (float)(1280f / 1000f);
+            float textX = 300 * (1280f / 1000f);
             color1 = Color.White;
             color2 = Color.White;
             color3 = Color.White;
