@@ -328,11 +328,10 @@ namespace ArchRobo
                 }
                 if (gameMode == GameMode.campaign)
                 {
-                    Color color = Color.White;
                     // Minimap dot: the level is scaled into a 200x100 area with its origin at
                     // (952, 548), and only in campaign. Example: a robot halfway across the level
                     // lands at x = 1052.
-                    spriteBatch.Draw(redTexture, new Rectangle((int)(952f + this.position.X * 200f / (levelWidth * BRICKWIDTH)), (int)(548f + this.position.Y * 100f / (levelHeight * BRICKWIDTH)), 5, 5), color);
+                    spriteBatch.Draw(redTexture, new Rectangle((int)(952f + this.position.X * 200f / (levelWidth * BRICKWIDTH)), (int)(548f + this.position.Y * 100f / (levelHeight * BRICKWIDTH)), 5, 5), Color.White);
                 }
             }
             /// <summary>
@@ -530,21 +529,17 @@ namespace ArchRobo
             }
             internal bool CheckMineHit()
             {
-                using (LinkedList<Game1.Mine>.Enumerator enumerator = mines.GetEnumerator())
+                foreach (Game1.Mine mine in mines)
                 {
-                    while (enumerator.MoveNext())
+                    // Only mines with mineDone set can hit. The mine centre is taken as
+                    // position plus 45 on both axes.
+                    if (mine.mineDone)
                     {
-                        Game1.Mine mine = enumerator.Current;
-                        // Only mines with mineDone set can hit. The mine centre is taken as
-                        // position plus 45 on both axes.
-                        if (mine.mineDone)
+                        Vector2 mineCenter = new Vector2(45f, 45f) + mine.position;
+                        Vector2 roboCenter = new Vector2(width / 2f, width / 2f) + this.position;
+                        if (Vector2.Distance(mineCenter, roboCenter) < MINERADIUS)
                         {
-                            Vector2 mineCenter = new Vector2(45f, 45f) + mine.position;
-                            Vector2 roboCenter = new Vector2(width / 2f, width / 2f) + this.position;
-                            if (Vector2.Distance(mineCenter, roboCenter) < MINERADIUS)
-                            {
-                                return true;
-                            }
+                            return true;
                         }
                     }
                 }
@@ -623,8 +618,7 @@ namespace ArchRobo
                 }
                 if (gameMode == GameMode.campaign)
                 {
-                    Color color = Color.White;
-                    spriteBatch.Draw(redTexture, new Rectangle((int)(952f + position.X * 200f / (levelWidth * BRICKWIDTH)), (int)(548f + position.Y * 100f / (levelHeight * BRICKWIDTH)), 5, 5), color);
+                    spriteBatch.Draw(redTexture, new Rectangle((int)(952f + position.X * 200f / (levelWidth * BRICKWIDTH)), (int)(548f + position.Y * 100f / (levelHeight * BRICKWIDTH)), 5, 5), Color.White);
                 }
             }
             /// <summary>
