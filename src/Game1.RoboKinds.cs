@@ -215,7 +215,7 @@ namespace ArchRobo
                 // the whole square is inside. Shooting robos fire only when inScreen is true.
                 if (currentRectangle.Intersects(Game1.screenRectangle))
                 {
-                    spriteBatch.Draw(base.currentTexture, currentRectangle, null, Microsoft.Xna.Framework.Color.YellowGreen);
+                    spriteBatch.Draw(base.currentTexture, currentRectangle, null, Color.YellowGreen);
                 }
                 if (Game1.screenRectangle.Contains(currentRectangle))
                 {
@@ -227,7 +227,7 @@ namespace ArchRobo
                 }
                 if (Game1.gameMode == Game1.GameMode.campaign)
                 {
-                    Microsoft.Xna.Framework.Color aColor = Microsoft.Xna.Framework.Color.White;
+                    Color aColor = Color.White;
                     // Minimap dot: the world is scaled into a 200 by 100 box whose corner is at
                     // (952, 548). The world size is levelWidth by levelHeight bricks of BRICKWIDTH
                     // each.
@@ -250,7 +250,7 @@ namespace ArchRobo
 
             protected Texture2D collisionTexture;
 
-            protected Microsoft.Xna.Framework.Color[] collisionColor;
+            protected Color[] collisionColor;
 
             protected int width = 90;
 
@@ -284,8 +284,8 @@ namespace ArchRobo
                                 // The laser texture is scaled to the 90-pixel brick with integer
                                 // steps: row i*Height/width, column j*Width/width. For example, a
                                 // 180-wide texture reads every second column.
-                                Microsoft.Xna.Framework.Color leftColor = this.collisionColor[i * this.collisionTexture.Height / this.width * this.collisionTexture.Width + j * this.collisionTexture.Width / this.width];
-                                Microsoft.Xna.Framework.Color rightColor = Game1.heroColor[row * Game1.hero1A.Width + column];
+                                Color leftColor = this.collisionColor[i * this.collisionTexture.Height / this.width * this.collisionTexture.Width + j * this.collisionTexture.Width / this.width];
+                                Color rightColor = Game1.heroColor[row * Game1.hero1A.Width + column];
                                 // There is a hit only when both pixels are non-transparent, so two
                                 // clear edges that touch do not collide.
                                 if (leftColor.A != 0 && rightColor.A != 0)
@@ -316,8 +316,8 @@ namespace ArchRobo
                             int column = (int)(j + adjuster.X);
                             if (row >= 0 && row < Game1.hero1A.Height && column >= 0 && column < Game1.hero1A.Width)
                             {
-                                Microsoft.Xna.Framework.Color leftColor = this.collisionColor[i * this.collisionTexture.Height / this.width * this.collisionTexture.Width + j * this.collisionTexture.Width / this.width];
-                                Microsoft.Xna.Framework.Color rightColor = Game1.heroColor[row * Game1.hero1A.Width + column];
+                                Color leftColor = this.collisionColor[i * this.collisionTexture.Height / this.width * this.collisionTexture.Width + j * this.collisionTexture.Width / this.width];
+                                Color rightColor = Game1.heroColor[row * Game1.hero1A.Width + column];
                                 if (leftColor.A != 0 && rightColor.A != 0)
                                 {
                                     return true;
@@ -377,22 +377,22 @@ namespace ArchRobo
             internal override void Draw(SpriteBatch spriteBatch)
             {
                 base.Draw(spriteBatch);
-                Vector2 heroCenter;
+                Vector2 viewCenter;
                 if (Game1.gameMode == Game1.GameMode.campaign)
                 {
-                    heroCenter = Game1.heroPosition;
+                    viewCenter = Game1.heroPosition;
                 }
                 else if (Game1.activeControllers.Count == 1)
                 {
-                    heroCenter = Game1.heroPositions[(int) Game1.activeControllers[0]];
+                    viewCenter = Game1.heroPositions[(int) Game1.activeControllers[0]];
                 }
                 else
                 {
-                    heroCenter = Game1.cameraPosition;
+                    viewCenter = Game1.cameraPosition;
                 }
                 // The ring is drawn only when it could reach the view: within 734.3 plus maxRadius
                 // of the view centre.
-                if (Vector2.Distance(heroCenter, base.position) < 734.3f + this.maxRadius)
+                if (Vector2.Distance(viewCenter, base.position) < 734.3f + this.maxRadius)
                 {
                     // The sound plays only when bombIndex is exactly 0, which happens only on the
                     // first frame after a reset. Frames that skip past that point stay silent.
@@ -422,7 +422,7 @@ namespace ArchRobo
                         Game1.EnemyRobo.width/2f - radius);
                     spriteBatch.Draw(Game1.redCircle,
                         new Rectangle((int) middle.X, (int) middle.Y, (int) (2f*radius), (int) (2f*radius)),
-                        Microsoft.Xna.Framework.Color.White);
+                        Color.White);
                 }
             }
 
@@ -757,35 +757,34 @@ namespace ArchRobo
             internal override void Draw(SpriteBatch spriteBatch)
             {
                 base.Draw(spriteBatch);
-                Vector2 heroCenter;
+                Vector2 viewCenter;
                 if (Game1.gameMode == Game1.GameMode.campaign)
                 {
-                    heroCenter = Game1.heroPosition;
+                    viewCenter = Game1.heroPosition;
                 }
                 else if (Game1.activeControllers.Count == 1)
                 {
-                    heroCenter = Game1.heroPositions[(int) Game1.activeControllers[0]];
+                    viewCenter = Game1.heroPositions[(int) Game1.activeControllers[0]];
                 }
                 else
                 {
-                    heroCenter = Game1.cameraPosition;
+                    viewCenter = Game1.cameraPosition;
                 }
                 // The shield is shown for the first half of each shieldTime cycle: 2 of every 4 s.
-                if (Vector2.Distance(heroCenter, base.position) < 734.3f + this.shieldRadius &&
+                if (Vector2.Distance(viewCenter, base.position) < 734.3f + this.shieldRadius &&
                     this.shieldIndex < this.shieldTime/2f)
                 {
                     if (this.shieldIndex == 0f && Options.soundEffects)
                     {
                         Game1.shieldSound.Play();
                     }
-                    // HeroCenter here is the view position from above, so this is the same
-                    // world-to-screen offset the other Draw methods use.
-                    Vector2 adjuster = Game1.heroCenter - heroCenter;
+                    // This is the same world-to-screen offset the other Draw methods use.
+                    Vector2 adjuster = Game1.heroCenter - viewCenter;
                     Vector2 middle = adjuster + base.position + new Vector2(Game1.EnemyRobo.width/2f - this.shieldRadius,
                         Game1.EnemyRobo.width/2f - this.shieldRadius);
                     spriteBatch.Draw(Game1.blueCircle,
                         new Rectangle((int) middle.X, (int) middle.Y, (int) (2f*this.shieldRadius),
-                            (int) (2f*this.shieldRadius)), Microsoft.Xna.Framework.Color.White);
+                            (int) (2f*this.shieldRadius)), Color.White);
                 }
             }
 
