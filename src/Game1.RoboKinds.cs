@@ -916,7 +916,7 @@ namespace ArchRobo
             {
                 // The harder 0.75 s rate and 400 score apply from level 15 up, and also at
                 // negative levels once enemiesKilled reaches 100.
-                if (!(Game1.levelNumber < 15 && (Game1.levelNumber >= 0 || Game1.enemiesKilled < 100)))
+                if (Game1.levelNumber >= 15 || (Game1.levelNumber < 0 && Game1.enemiesKilled >= 100))
                 {
                     base.score = 400;
                     this.firingTime = 0.75f;
