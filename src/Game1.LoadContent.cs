@@ -301,8 +301,8 @@ public partial class Game1 : Microsoft.Xna.Framework.DrawableGameComponent {
         hero3A.GetData(heroColor3);
 
         // One explosion is kept for the hero, plus four more created up front, so hero death
-        // effects never allocate during play. All start at the origin and are presumably moved
-        // before use.
+        // effects never allocate during play. All start at the origin and are moved to the
+        // hero before use.
         heroExplosion = new Explosion(new Vector2(0, 0));
         heroExplosions = new Explosion[4];
         heroExplosions[0] = new Explosion(new Vector2(0, 0));

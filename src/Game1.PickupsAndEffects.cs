@@ -115,7 +115,7 @@ namespace ArchRobo
             //-----------------------------
             public FiringRobo(Vector2 position)
             {
-                // Level numbers of zero and below appear to be the survival and battle stages;
+                // Level numbers of zero and below are the survival and battle stages;
                 // there, difficulty rises once enemiesKilled reaches 80 instead of depending on
                 // the level.
                 if (levelNumber <= 0)
@@ -123,7 +123,7 @@ namespace ArchRobo
                     if (enemiesKilled >= 80)
                     {
                         score = 64;
-                        // A higher score value goes with half the firing interval.
+                        // A score of 64 goes with half the firing interval.
                         firingTime = .5f;
                     }
                     else

@@ -708,8 +708,8 @@ namespace ArchRobo
                         if (weap.CheckCollision())
 
                         {
-                            // The explosion is centred on the missile. 150 appears to be half the
-                            // explosion size, and both offsets use width, so the missile is
+                            // The explosion is centred on the missile. 150 is half the explosion
+                            // size, and both offsets use width, so the missile is
                             // treated as square.
                             Explosion exp = new Explosion(new Vector2(weap.position.X + weap.width / 2.0f - 150.0f, weap.position.Y + weap.width / 2.0f - 150.0f));
 

@@ -335,8 +335,8 @@ namespace ArchRobo
                 List<EnemyWeapon> removeList = new List<EnemyWeapon>();
                 foreach (EnemyWeapon enemyWeapon in enemyWeapons)
                 {
-                    // The centre is the sprite centre shifted by (15,15), which presumably matches
-                    // the projectile sprite origin.
+                    // The centre is the sprite centre shifted by (15,15), half the 30-unit shot,
+                    // so it is compared with the shots' top-left corners.
                     Vector2 enemyHeroPosition = heroPosition + new Vector2(hero1A.Width / 2f, hero1A.Height / 2f) - new Vector2(15, 15);
                     // Only projectiles within 10 of shieldRadius are hit, forming a ring 20 wide.
                     // A projectile already deep inside the ring survives.
