@@ -433,7 +433,7 @@ namespace ArchRobo
                     // Always uses heroColor, whatever the evolution, so the opaque shape is the
                     // same for every target.
                     Color color = heroColor[i * hero1A.Width + j];
-                    if (color.A == (byte)0)
+                    if (color.A == 0)
                         continue;
                     Vector2 center2 = new Vector2(heroPositions[player2].X + j, heroPositions[player2].Y + i);
                     // Only the blast edge kills: a band 4 wide (radius ± 2). A hero fully inside
