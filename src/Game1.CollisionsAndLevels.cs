@@ -203,7 +203,7 @@ namespace ArchRobo
             {
             if (r.CheckHeroCollision(heroRect) == true)
               {
-              gameState = 2;
+              gameState = GameState.dying;
               lives--;
 			  weaponCounter = 0;
 			  laserPointer = false;
@@ -228,7 +228,7 @@ namespace ArchRobo
       	    enemyWeapons.Remove(w);
 			heroExplosion.position = heroPosition + new Vector2(currentHeroTexture.Width / 2 - 150,
 				  currentHeroTexture.Height / 2 - 150);
-      	    gameState = 2;
+      	    gameState = GameState.dying;
       	    lives--;
 			weaponCounter = 0;
 			laserPointer = false;
@@ -249,7 +249,7 @@ namespace ArchRobo
       	    missiles.Remove(missile);
 			heroExplosion.position = heroPosition + new Vector2(currentHeroTexture.Width / 2 - 150,
 				  currentHeroTexture.Height / 2 - 150);
-      	    gameState = 2;
+      	    gameState = GameState.dying;
       	    lives--;
 			weaponCounter = 0;
 			laserPointer = false;
@@ -299,7 +299,7 @@ namespace ArchRobo
         	    if ( Vector2.Distance(currentPosition, bombPosition) < radius + 2
         		 && Vector2.Distance(currentPosition, bombPosition) > radius - 2 )
 			{
-        	    gameState = 2;
+        	    gameState = GameState.dying;
         	    lives--;
 				weaponCounter = 0;
 				laserPointer = false;
@@ -332,7 +332,7 @@ namespace ArchRobo
 			    }
 		    if (l.CheckHeroCollision(heroRect) == true)
 			    {
-                gameState = 2;
+                gameState = GameState.dying;
                 lives--;
 			    weaponCounter = 0;
 				laserPointer = false;

@@ -81,9 +81,6 @@ namespace ArchRobo
                             if (heroPositions[target].X < this.position.X)
                             {
                                 this.angle += (float)Math.PI;
-                                // This return ends the method, which has nothing left to do at
-                                // this point.
-                                return;
                             }
                         }
                     }
@@ -107,7 +104,6 @@ namespace ArchRobo
                         if (heroPosition.X < this.position.X)
                         {
                             this.angle += (float)Math.PI;
-                            return;
                         }
                     }
                 }

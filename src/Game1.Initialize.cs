@@ -497,7 +497,7 @@ namespace ArchRobo
 
         internal void MakeReady()
         {
-            gameState = 0;
+            gameState = GameState.playing;
             Enabled = true;
             // Setting the press flags for every active controller makes the game ignore the button
             // still held from the menu, so it does not act at once when a round begins.

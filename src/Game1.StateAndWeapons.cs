@@ -218,10 +218,10 @@ namespace ArchRobo
                 {
                     Color colorTint = Color.White;
 
-                    // In gameState 7 the bricks fade out over the first eighth of fadeOutTime and
+                    // While fading out the bricks fade over the first eighth of fadeOutTime and
                     // are then not drawn at all. Example: with fadeOutTime 10, alpha falls from
                     // 255 to 0 over 1.25 seconds. At fadeOutIndex 0.625 the alpha is 127.
-                    if (Game1.gameState == 7)
+                    if (Game1.gameState == GameState.fadingOut)
                     {
                         if (Game1.fadeOutIndex < 0.125f * Game1.fadeOutTime)
                             colorTint.A = (byte)((255f) - (255f) * Game1.fadeOutIndex / (0.125f * Game1.fadeOutTime));

@@ -201,7 +201,7 @@ public partial class Game1 : DrawableGameComponent {
     static float[] shieldDistances = new float[4];
     SpriteBatch spriteBatch;
     static char[,] theLevel;
-	internal static int gameState = 1;
+	internal static int gameState = GameState.paused;
     static Texture2D mineTexture;
     static Texture2D superTexture;
     static int levelWidth;

@@ -67,9 +67,9 @@ namespace ArchRobo
             }
 
             
-            // The battle end message is drawn only when gameState is 3 in battle mode, on top of
+            // The battle end message is drawn only when gameState is gameOver in battle mode, on top of
             // whichever content follows.
-            if (Game1.gameState == 3 && Game1.gameMode == Game1.GameMode.battle)
+            if (Game1.gameState == Game1.GameState.gameOver && Game1.gameMode == Game1.GameMode.battle)
             {
                 spriteBatch.DrawString(spFont, Game1.gameEndMessage, new Vector2(576, 216), Color.Yellow);
             }
@@ -81,7 +81,7 @@ namespace ArchRobo
             }
             else
             {
-                if (Game1.gameState == 1)
+                if (Game1.gameState == Game1.GameState.paused)
                 {
                     spriteBatch.Draw(pausedBacking, new Rectangle(300, 255, pausedBacking.Width, pausedBacking.Height), Color.White);
                     spriteBatch.DrawString(spFont, "CONTINUE", new Vector2(530, 400), c1);
@@ -209,11 +209,11 @@ namespace ArchRobo
 
                         switch (selected)
                         {
-                            // Option 1 is CONTINUE while paused (gameState 1) and RETRY otherwise.
+                            // Option 1 is CONTINUE while paused and RETRY otherwise.
                             // A retry re-runs Initialize before MakeReady so the round starts
                             // over.
                             case 1:
-                                if (Game1.gameState == 1)
+                                if (Game1.gameState == Game1.GameState.paused)
                                 {
                                     play.MakeReady();
                                 }
@@ -226,13 +226,13 @@ namespace ArchRobo
                             case 2:
                                 // High scores are saved only when leaving a paused campaign or
                                 // survival game.
-                                if ((Game1.gameMode == Game1.GameMode.campaign || Game1.gameMode == Game1.GameMode.survival) && Game1.gameState == 1)
+                                if ((Game1.gameMode == Game1.GameMode.campaign || Game1.gameMode == Game1.GameMode.survival) && Game1.gameState == Game1.GameState.paused)
                                     Game1.SaveHighScores();
 
                                 // Game1 is removed from the components before gameState is reset
                                 // and the menu is made ready.
                                 Game.Components.Remove(play);
-                                Game1.gameState = 0;
+                                Game1.gameState = Game1.GameState.playing;
                                 MediaPlayer.Stop();
 
                                 menu = (Menu)Game.Components[0];
@@ -252,7 +252,7 @@ namespace ArchRobo
                                 break;
                         }
                     }
-                    else if (gamePadState.Buttons.Start == ButtonState.Pressed && !startFlag && Game1.gameState == 1)
+                    else if (gamePadState.Buttons.Start == ButtonState.Pressed && !startFlag && Game1.gameState == Game1.GameState.paused)
                     {
                         this.Enabled = false;
                         this.Visible = false;

@@ -33,7 +33,7 @@ namespace ArchRobo.Tests
             Microsoft.Xna.Framework.GamerServices.Guide.SimulateTrialMode = true;
             Game1.levelNumber = 1;
             Game1.maxLevel = 1;
-            Game1.gameState = 1;
+            Game1.gameState = Game1.GameState.paused;
             Game1.gameMessage = false;
             Options.music = true;
             Options.soundEffects = true;
