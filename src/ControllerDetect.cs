@@ -209,11 +209,7 @@ namespace ArchRobo
             {
                 using (StorageContainer container = ScreenManager.StorageDevice.OpenContainer("ArchRobo"))
                 {
-                    // With no format arguments this only returns the file name, unless it holds
-                    // braces, which throw and end in the catch.
-                    fileNamePathed = fileName;
-
-                    fileNamePathed = Path.Combine(container.Path, fileNamePathed);
+                    fileNamePathed = Path.Combine(container.Path, fileName);
 
                     if (File.Exists(fileNamePathed))
                     {
@@ -259,9 +255,7 @@ namespace ArchRobo
             {
                 using (StorageContainer container = ScreenManager.StorageDevice.OpenContainer("ArchRobo"))
                 {
-                    fileNamePathed = fileName;
-
-                    fileNamePathed = Path.Combine(container.Path, fileNamePathed);
+                    fileNamePathed = Path.Combine(container.Path, fileName);
 
                     if (File.Exists(fileNamePathed))
                     {

@@ -552,8 +552,7 @@ namespace ArchRobo
             {
                 using (StorageContainer container = ScreenManager.StorageDevice.OpenContainer("ArchRobo"))
                 {
-                    string filename = fileName;
-                    filename = Path.Combine(container.Path, filename);
+                    string filename = Path.Combine(container.Path, fileName);
                     StreamWriter sw = new StreamWriter(filename);
                     using (sw)
                     {
@@ -581,8 +580,7 @@ namespace ArchRobo
             {
                 using (StorageContainer container = ScreenManager.StorageDevice.OpenContainer("ArchRobo"))
                 {
-                    string filename = fileName;
-                    filename = Path.Combine(container.Path, filename);
+                    string filename = Path.Combine(container.Path, fileName);
                     StreamWriter sw = new StreamWriter(filename);
                     using (sw)
                     {
