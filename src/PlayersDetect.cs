@@ -303,8 +303,8 @@ namespace ArchRobo
                             start = true;
                 }
                 // Start is ignored while any A latch is set, including the ones MakeReady sets, so
-                // a lingering A press blocks launching until every A is released; and once a B
-                // has left the lobby this frame.
+                // a lingering A press blocks launching until every A is released. It is also
+                // ignored once a B has left the lobby this frame.
                 if (Enabled && !pressFlags[0] && !pressFlags[1] && !pressFlags[2] && !pressFlags[3])
                 {
                     if (start && (remoteControlState.Buttons.Start == ButtonState.Pressed || remoteControlState2.Buttons.Start == ButtonState.Pressed || remoteControlState3.Buttons.Start == ButtonState.Pressed || remoteControlState4.Buttons.Start == ButtonState.Pressed))
